@@ -1,0 +1,52 @@
+using System;
+using PelroNia.Common.Data.Grid;
+using PelroNia.Rockcrash.Prototype;
+
+namespace PelroNia.Rockcrash.Data.Actors
+{
+    public class Squidy : Monster
+    {
+        public Squidy( World world, Cell cell ) : base( ActorType.Squidy, world, cell, 0.4f )
+        {
+        }
+
+        /// <summary>
+        /// Chases the player one step at a time along the axis with the larger distance, falling
+        /// back to the other axis when blocked. Stays still when the player is dead.
+        /// </summary>
+        protected override Direction GetMoveDirection()
+        {
+            if ( !World.Player.IsAlive )
+            {
+                return Direction.NONE;
+            }
+
+            var toPlayer = World.Player.Cell.Coordinate - Cell.Coordinate;
+
+            var absX = Math.Abs( toPlayer.X );
+            var absY = Math.Abs( toPlayer.Y );
+
+            // On a zero offset the direction defaults to WEST or NORTH, but the absX/absY check
+            // stops a move on that axis.
+            var animationDirectionX = toPlayer.X <= 0 ? Direction.WEST : Direction.EAST;
+            var canMoveX = absX != 0 && CanEnter( GetNeighbour( Cell, animationDirectionX ) );
+
+            var animationDirectionY = toPlayer.Y <= 0 ? Direction.NORTH : Direction.SOUTH;
+            var canMoveY = absY != 0 && CanEnter( GetNeighbour( Cell, animationDirectionY ) );
+
+            // Ties go to X: an offset of (3, -3) tries WEST before NORTH.
+            var xScoreHigher = absX >= absY;
+            
+            if( xScoreHigher )
+            {
+                if ( canMoveX ) return animationDirectionX;
+                if ( canMoveY ) return animationDirectionY;
+                return Direction.NONE;
+            }
+
+            if ( canMoveY ) return animationDirectionY;
+            if ( canMoveX ) return animationDirectionX;
+            return Direction.NONE;
+        }
+    }
+}

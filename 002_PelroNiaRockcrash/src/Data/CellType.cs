@@ -1,0 +1,23 @@
+namespace PelroNia.Rockcrash.Data
+{
+    /// <summary>
+    /// Every value needs an entry in StaticData.SetUpCellInfo, or building a cell of that type
+    /// throws.
+    /// </summary>
+    public enum CellType
+    {
+        Grass,
+        Wall,
+        Empty,
+        DoorClosed,
+        DoorOpen,
+        BlueKeyDoor,
+        GreenKeyDoor,
+        RedKeyDoor,
+        CrackedWall,
+        Lava,
+        Ice,
+        Water,
+        WaterStone
+    }
+}
