@@ -72,14 +72,14 @@ namespace PelroNia.Rockcrash.Behaviour
 				return Direction.None;
 
 			// The two diagonals y=x and y=-x split the pad into four triangles. For example,
-			// (5,20) lies above both lines and gives Up, while (20,5) gives Right. Points on a
-			// diagonal favour Up or the side that checks >=.
+			// (5,20) lies above both lines and gives North, while (20,5) gives East. Points on a
+			// diagonal favour North or the side that checks >=.
 			var aboveLine1 = position.y >= position.x;
 			var aboveLine2 = position.y >= -position.x;
 
 			return aboveLine1 ?
-				aboveLine2 ? Direction.Up : Direction.Left :
-				aboveLine2 ? Direction.Right : Direction.Down;
+				aboveLine2 ? Direction.North : Direction.West :
+				aboveLine2 ? Direction.East : Direction.South;
 		}
 
 		private bool GetControlPosition(PointerEventData eventData, out Vector2 position)

@@ -1,6 +1,7 @@
 namespace PelroNia.Rockcrash.Data
 {
     /// <summary>
+    /// Cell terrain. Grass and key doors turn into Empty when the player clears or opens them.
     /// Every value needs an entry in StaticData.SetUpCellInfo, or building a cell of that type
     /// throws.
     /// </summary>

@@ -80,7 +80,7 @@ namespace PelroNia.Rockcrash.Data
         /// Follows configuration order, so a world that exists only in saved progress is never
         /// returned.
         /// </summary>
-        public static IEnumerable<(ConfigurationData.WorldConfiguration, PersistentData.WorldProgress)> GetAllWorldData()
+        public static IEnumerable<(ConfigurationData.WorldConfiguration configuration, PersistentData.WorldProgress progress)> GetAllWorldData()
         {
             foreach (string worldName in Configuration.Worlds.Select(w => w.WorldName))
             {

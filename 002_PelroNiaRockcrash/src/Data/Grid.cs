@@ -28,8 +28,8 @@ namespace PelroNia.Rockcrash.Data
             {
                 Cell cell = new Cell(c, CellType.Grass);
                 cells[GetIndex(c)] = cell;
-                cell.SetParent(this, keepLocalPosition: false);
-                // keepLocalPosition is false above, so the local position is set here, after
+                cell.SetParent(this, keepWorldPosition: false);
+                // keepWorldPosition is false above, so the local position is set here, after
                 // parenting.
                 cell.Transform.localPosition = Info.GridCoordinateToSpriteCenter(c);
             }

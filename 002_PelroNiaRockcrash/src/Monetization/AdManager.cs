@@ -21,7 +21,7 @@ namespace PelroNia.Rockcrash.Monetization
 			}
 
 			/// <summary>
-			/// Stays Working until the bridge invokes the finish callback; if the callback never
+			/// Stays Running until the bridge invokes the finish callback; if the callback never
 			/// fires, the timeline never advances.
 			/// </summary>
 			public override TimelineElementState Start()
@@ -29,14 +29,14 @@ namespace PelroNia.Rockcrash.Monetization
 				Bridge.ShowAdvert(adType, 
 					() => adFinished = true);
 
-				return TimelineElementState.Working;
+				return TimelineElementState.Running;
 			}
 
 			public override TimelineElementState Update()
 			{
 				return adFinished 
-					? TimelineElementState.Completed 
-					: TimelineElementState.Working;
+					? TimelineElementState.Finished 
+					: TimelineElementState.Running;
 			}
 		}
 
@@ -56,13 +56,13 @@ namespace PelroNia.Rockcrash.Monetization
 			if (AdsDisabled || !AdStrategy.ShouldDisplayAdvertNow())
 				return new TimelineElement();
 			
-			// Counted only for adverts actually shown, so every third one is Rewarded; for
-			// example, calls 3 and 6 are Rewarded and the others are Interstitial.
+			// Counted only for adverts actually shown, so every third one is Long; for
+			// example, calls 3 and 6 are Long and the others are Short.
 			AdCallsThisSession++;
 
 			var adType = AdCallsThisSession % LongAdFrequency == 0
-				? AdType.Rewarded
-				: AdType.Interstitial;
+				? AdType.Long
+				: AdType.Short;
 
 			return new ShowAdvertElement(adType);
 		}

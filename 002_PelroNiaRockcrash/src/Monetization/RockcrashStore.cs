@@ -2,7 +2,7 @@ using PelroNia.Rockcrash.Data;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PelroNia.Common.Integration.UnityInterop;
+using static PelroNia.Common.Integration.UnityInterop;
 
 namespace PelroNia.Rockcrash.Monetization
 {

@@ -2,7 +2,7 @@ namespace PelroNia.Rockcrash.Monetization
 {
 	using UnityEngine;
 	using System.Linq;
-	using Data.GameData;
+	using Data;
 
 	public class TimedAdStrategy : IAdStrategy
 	{

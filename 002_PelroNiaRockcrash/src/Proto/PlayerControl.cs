@@ -63,7 +63,7 @@ namespace PelroNia.Rockcrash.Proto
 				}
 
 				timeline.WithDelegate(
-					() => TimelineElementState.Working,
+					() => TimelineElementState.Running,
 					MovePlayer(startPos, endPos, startTime + i * moveDuration, moveDuration));
 			}
 
@@ -93,7 +93,7 @@ namespace PelroNia.Rockcrash.Proto
 
 				Position = startPos + Offset + t * delta;
 
-				return elapsed < 1 ? TimelineElementState.Working : TimelineElementState.Completed;
+				return elapsed < 1 ? TimelineElementState.Running : TimelineElementState.Finished;
 			};
 		}
 	}

@@ -1,7 +1,7 @@
 namespace PelroNia.Common.Integration
 {
     using System;
-    using UnityInterop;
+    using static UnityInterop;
 
     public interface IUnityBridge
     {

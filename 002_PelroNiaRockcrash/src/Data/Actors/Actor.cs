@@ -95,7 +95,7 @@ namespace PelroNia.Rockcrash.Data.Actors
         /// </summary>
         public void Update( float elapsedTime )
         {
-            if ( Segment == null || Segment.State == SegmentState.FINISHED )
+            if ( Segment == null || Segment.State == SegmentState.Finished )
                 return;
 
             Segment.Update( elapsedTime );

@@ -31,7 +31,7 @@ namespace PelroNia.Rockcrash.Data.Actors
         /// </summary>
         protected override void StoppedFalling()
         {
-            if ( !TryGetNeighbour( Cell, Direction.SOUTH, out var collectNeighbour ) )
+            if ( !TryGetNeighbour( Cell, Direction.South, out var collectNeighbour ) )
                 return;
 
             if ( collectNeighbour.Actor is Player player )

@@ -5,17 +5,17 @@ namespace PelroNia.Rockcrash.Data.Actors
     public static class DirectionExtensions
     {
         /// <summary>
-        /// NONE and any other value map to NONE.
+        /// None and any other value map to None.
         /// </summary>
         public static Direction RotateClockwise(this Direction current )
         {
             switch ( current )
             {
-                case Direction.NORTH: return Direction.EAST;
-                case Direction.EAST:  return Direction.SOUTH;
-                case Direction.SOUTH: return Direction.WEST;
-                case Direction.WEST:  return Direction.NORTH;
-                default:              return Direction.NONE;
+                case Direction.North: return Direction.East;
+                case Direction.East:  return Direction.South;
+                case Direction.South: return Direction.West;
+                case Direction.West:  return Direction.North;
+                default:              return Direction.None;
             }
         }
 
@@ -23,11 +23,11 @@ namespace PelroNia.Rockcrash.Data.Actors
         {
             switch ( current )
             {
-                case Direction.NORTH: return Direction.WEST;
-                case Direction.EAST:  return Direction.NORTH;
-                case Direction.SOUTH: return Direction.EAST;
-                case Direction.WEST:  return Direction.SOUTH;
-                default:              return Direction.NONE;
+                case Direction.North: return Direction.West;
+                case Direction.East:  return Direction.North;
+                case Direction.South: return Direction.East;
+                case Direction.West:  return Direction.South;
+                default:              return Direction.None;
             }
         }
     }

@@ -41,7 +41,7 @@ namespace PelroNia.Rockcrash.Data.Actors
             // it.
             Segment = new WhileSegment( () =>
             {
-                if ( CanFall( false ) || CanTumble( Direction.WEST ) || CanTumble( Direction.EAST ) )
+                if ( CanFall( false ) || CanTumble( Direction.West ) || CanTumble( Direction.East ) )
                 {
                     StartFloating();
                     return false;
@@ -64,15 +64,15 @@ namespace PelroNia.Rockcrash.Data.Actors
                 {
                     if ( CanFall( false ) )
                     {
-                        StartFalling( Direction.SOUTH );
+                        StartFalling( Direction.South );
                     }
-                    else if ( CanTumble( Direction.WEST ) )
+                    else if ( CanTumble( Direction.West ) )
                     {
-                        StartFalling( Direction.WEST );
+                        StartFalling( Direction.West );
                     }
-                    else if ( CanTumble( Direction.EAST ) )
+                    else if ( CanTumble( Direction.East ) )
                     {
-                        StartFalling( Direction.EAST );
+                        StartFalling( Direction.East );
                     }
                     else
                     {
@@ -123,15 +123,15 @@ namespace PelroNia.Rockcrash.Data.Actors
 
                     if ( CanFall( true ) )
                     {
-                        StartFalling( Direction.SOUTH );
+                        StartFalling( Direction.South );
                     }
-                    else if ( CanTumble( Direction.WEST ) )
+                    else if ( CanTumble( Direction.West ) )
                     {
-                        StartFalling( Direction.WEST );
+                        StartFalling( Direction.West );
                     }
-                    else if ( CanTumble( Direction.EAST ) )
+                    else if ( CanTumble( Direction.East ) )
                     {
-                        StartFalling( Direction.EAST );
+                        StartFalling( Direction.East );
                     }
                     else
                     {
@@ -150,7 +150,7 @@ namespace PelroNia.Rockcrash.Data.Actors
 
         private bool CanFall( bool hasMomentum )
         {
-            if ( !TryGetNeighbour( Cell, Direction.SOUTH, out var fallNeighbour ) ) return false;
+            if ( !TryGetNeighbour( Cell, Direction.South, out var fallNeighbour ) ) return false;
             if ( !fallNeighbour.Info.IsOpen ) return false;
             if ( fallNeighbour.Actor == null ) return true;
 
@@ -170,14 +170,14 @@ namespace PelroNia.Rockcrash.Data.Actors
         /// </summary>
         private bool CanTumble( Direction direction )
         {
-            if ( !TryGetNeighbour( Cell, Direction.SOUTH, out var fallNeighbour ) ) return false;
+            if ( !TryGetNeighbour( Cell, Direction.South, out var fallNeighbour ) ) return false;
             if ( fallNeighbour.Actor == null || !( fallNeighbour.Actor is FallingActor ) ) return false;
 
             if ( !TryGetNeighbour( Cell, direction, out var tumbleTargetCell ) ) return false;
             if ( tumbleTargetCell.Type        != CellType.Empty ||
                  tumbleTargetCell.Actor       != null ) return false;
 
-            if ( !TryGetNeighbour( tumbleTargetCell, Direction.SOUTH, out var tumbleTargetFallNeighbour ) ) return false;
+            if ( !TryGetNeighbour( tumbleTargetCell, Direction.South, out var tumbleTargetFallNeighbour ) ) return false;
             if ( tumbleTargetFallNeighbour.Type  != CellType.Empty ||
                  tumbleTargetFallNeighbour.Actor != null ) return false;
 

@@ -10,13 +10,13 @@ namespace PelroNia.Rockcrash.Data.Actors
         }
 
         /// <summary>
-        /// Keeps to the right-hand wall. Starting from the last direction, or SOUTH, it checks
-        /// right, ahead, left and then back. For example, after moving NORTH it tries EAST, NORTH,
-        /// WEST, SOUTH.
+        /// Keeps to the right-hand wall. Starting from the last direction, or South, it checks
+        /// right, ahead, left and then back. For example, after moving North it tries East, North,
+        /// West, South.
         /// </summary>
         protected override Direction GetMoveDirection()
         {
-            var cursor = LastDirection != Direction.NONE ? LastDirection : Direction.SOUTH;
+            var cursor = LastDirection != Direction.None ? LastDirection : Direction.South;
             cursor = cursor.RotateAntiClockwise().RotateAntiClockwise();
 
             for ( var index = 0; index < 4; ++index )
@@ -28,7 +28,7 @@ namespace PelroNia.Rockcrash.Data.Actors
                 return cursor;
             }
 
-            return Direction.NONE;
+            return Direction.None;
         }
 
         public override void Kill()

@@ -15,13 +15,13 @@ namespace PelroNia.Rockcrash.Data.Actors
         /// </summary>
         protected override Direction GetMoveDirection()
         {
-            var direction = LastDirection != Direction.NONE ? LastDirection : Direction.WEST;
+            var direction = LastDirection != Direction.None ? LastDirection : Direction.West;
             if ( CheckDirection( direction ) ) return direction;
 
-            var nextDirection = direction == Direction.WEST ? Direction.EAST : Direction.WEST;
+            var nextDirection = direction == Direction.West ? Direction.East : Direction.West;
             if ( CheckDirection( nextDirection ) ) return nextDirection;
 
-            return Direction.NONE;
+            return Direction.None;
         }
 
         private bool CheckDirection( Direction direction )

@@ -81,7 +81,7 @@ namespace PelroNia.Rockcrash.Data.Actors
         {
             LastDirection = GetMoveDirection();
 
-            if ( LastDirection == Direction.NONE )
+            if ( LastDirection == Direction.None )
             {
                 StartWaiting();
                 return;
@@ -93,7 +93,7 @@ namespace PelroNia.Rockcrash.Data.Actors
 
         protected virtual Direction GetMoveDirection()
         {
-            return Direction.NONE;
+            return Direction.None;
         }
 
         /// <summary>

@@ -130,10 +130,10 @@ namespace PelroNia.Rockcrash.Data.Actors
             // Only horizontal moves flip the sprite; up and down keep the last facing.
             switch (direction)
             {
-                case Direction.Right:
+                case Direction.East:
                     Transform.localScale = new Vector3(1, 1, 1);
                     break;
-                case Direction.Left:
+                case Direction.West:
                     Transform.localScale = new Vector3(-1, 1, 1);
                     break;
             }

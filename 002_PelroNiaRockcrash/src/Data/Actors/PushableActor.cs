@@ -17,7 +17,7 @@ namespace PelroNia.Rockcrash.Data.Actors
         public bool TryPush( Direction direction, float duration )
         {
             if ( IsDroping || IsMoving ) return false;
-            if ( direction != Direction.EAST && direction != Direction.WEST ) return false;
+            if ( direction != Direction.East && direction != Direction.West ) return false;
 
             if ( !TryGetNeighbour( Cell, direction, out var destinationCell ) ) return false;
             if ( !destinationCell.Info.IsOpen || destinationCell.Actor != null ) return false;

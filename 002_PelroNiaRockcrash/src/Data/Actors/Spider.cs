@@ -18,48 +18,48 @@ namespace PelroNia.Rockcrash.Data.Actors
         /// </summary>
         protected override Direction GetMoveDirection()
         {
-            if ( LastDirection == Direction.NONE )
+            if ( LastDirection == Direction.None )
             {
-                if ( CanEnter( Direction.SOUTH ) )
+                if ( CanEnter( Direction.South ) )
                 {
                     MoveDuration = SouthMoveDuration;
-                    return Direction.SOUTH;
+                    return Direction.South;
                 }
 
-                if ( CanEnter( Direction.NORTH ) )
+                if ( CanEnter( Direction.North ) )
                 {
                     MoveDuration = NorthMoveDuration;
-                    return Direction.NORTH;
+                    return Direction.North;
                 }
 
-                return Direction.NONE;
+                return Direction.None;
             }
 
-            if ( LastDirection == Direction.SOUTH )
+            if ( LastDirection == Direction.South )
             {
                 // MoveDuration is left unchanged when continuing south, because it was already set
                 // to the south value when this direction began.
-                if ( CanEnter( Direction.SOUTH ) ) return Direction.SOUTH;
+                if ( CanEnter( Direction.South ) ) return Direction.South;
 
-                if ( CanEnter( Direction.NORTH ) )
+                if ( CanEnter( Direction.North ) )
                 {
                     MoveDuration = NorthMoveDuration;
-                    return Direction.NORTH;
+                    return Direction.North;
                 }
 
-                return Direction.NONE;
+                return Direction.None;
             }
 
             // Reached only when the last move was north.
-            if ( CanEnter( Direction.NORTH ) ) return Direction.NORTH;
+            if ( CanEnter( Direction.North ) ) return Direction.North;
 
-            if ( CanEnter( Direction.SOUTH ) )
+            if ( CanEnter( Direction.South ) )
             {
                 MoveDuration = SouthMoveDuration;
-                return Direction.SOUTH;
+                return Direction.South;
             }
 
-            return Direction.NONE;
+            return Direction.None;
         }
 
         private bool CanEnter( Direction direction )

@@ -18,7 +18,7 @@ namespace PelroNia.Rockcrash.Data.Actors
         {
             if ( !World.Player.IsAlive )
             {
-                return Direction.NONE;
+                return Direction.None;
             }
 
             var toPlayer = World.Player.Cell.Coordinate - Cell.Coordinate;
@@ -26,27 +26,27 @@ namespace PelroNia.Rockcrash.Data.Actors
             var absX = Math.Abs( toPlayer.X );
             var absY = Math.Abs( toPlayer.Y );
 
-            // On a zero offset the direction defaults to WEST or NORTH, but the absX/absY check
+            // On a zero offset the direction defaults to West or North, but the absX/absY check
             // stops a move on that axis.
-            var animationDirectionX = toPlayer.X <= 0 ? Direction.WEST : Direction.EAST;
+            var animationDirectionX = toPlayer.X <= 0 ? Direction.West : Direction.East;
             var canMoveX = absX != 0 && CanEnter( GetNeighbour( Cell, animationDirectionX ) );
 
-            var animationDirectionY = toPlayer.Y <= 0 ? Direction.NORTH : Direction.SOUTH;
+            var animationDirectionY = toPlayer.Y <= 0 ? Direction.North : Direction.South;
             var canMoveY = absY != 0 && CanEnter( GetNeighbour( Cell, animationDirectionY ) );
 
-            // Ties go to X: an offset of (3, -3) tries WEST before NORTH.
+            // Ties go to X: an offset of (3, -3) tries West before North.
             var xScoreHigher = absX >= absY;
             
             if( xScoreHigher )
             {
                 if ( canMoveX ) return animationDirectionX;
                 if ( canMoveY ) return animationDirectionY;
-                return Direction.NONE;
+                return Direction.None;
             }
 
             if ( canMoveY ) return animationDirectionY;
             if ( canMoveX ) return animationDirectionX;
-            return Direction.NONE;
+            return Direction.None;
         }
     }
 }

@@ -3,8 +3,8 @@ namespace PelroNia.Rockcrash.Proto.Notifications
 	using System;
 	using System.Linq;
 	using Common.Integration;
-	using Data.GameData;
-	using Data.GameData.PersistentData;
+	using Data;
+	using static Data.GameData.PersistentData;
 
 	public static class NotificationManager
 	{

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using PelroNia.Common;
 using PelroNia.Common.Integration;
-using PelroNia.Rockcrash.Data.GameData;
+using PelroNia.Rockcrash.Data;
 using PelroNia.Common.Util;
 using UnityEngine;
 

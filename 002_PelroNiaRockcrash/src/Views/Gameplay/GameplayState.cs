@@ -3,7 +3,8 @@ using System.Linq;
 using PelroNia.Chemystery.Prototyping.V1;
 using PelroNia.Chemystery.Test;
 using PelroNia.Common.Data.Grid;
-using PelroNia.Rockcrash.Data.GameData;
+using PelroNia.Rockcrash.Data;
+using static PelroNia.Rockcrash.Data.GameData;
 using PelroNia.Rockcrash.Data.Objective;
 using PelroNia.Rockcrash.Monetization;
 using PelroNia.Rockcrash.Proto.Social;
@@ -172,7 +173,7 @@ namespace PelroNia.Rockcrash.Views.Gameplay
             // win that completes the last level, not on later replays.
             int wasCount = worldProgress.Levels.Where(l => l.Complete).Count();
 
-            var levelProgress = GameData.GameData.GetLevelProgress(World.LevelData.WorldName, World.LevelData.LevelName);
+            var levelProgress = GameData.GetLevelProgress(World.LevelData.WorldName, World.LevelData.LevelName);
 
             var allMetObjectives = ObjectiveUtil.GetMetObjectives(World.LevelData, World.Stats);
             // Only objectives not already saved count as just met, so repeat wins never add

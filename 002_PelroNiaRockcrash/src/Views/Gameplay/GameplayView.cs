@@ -8,7 +8,7 @@ using PelroNia.Common.Data.Grid;
 using PelroNia.Common.Timeline;
 using PelroNia.Common.UI;
 using PelroNia.Rockcrash.Data.Actors;
-using PelroNia.Rockcrash.Data.GameData;
+using PelroNia.Rockcrash.Data;
 using PelroNia.Rockcrash.Prototype;
 using PelroNia.Rockcrash.Views.Notebook;
 using UnityEngine;
@@ -36,7 +36,7 @@ namespace PelroNia.Rockcrash.Views.Gameplay
                 gameObject.SetActive(true);
 
                 var image = new UnityImage(gameObject);
-                var spriteName = GameData.GameData.Static.GizmoInfoByType[actorType].SpriteName;
+                var spriteName = GameData.Static.GizmoInfoByType[actorType].SpriteName;
 
                 image.ImageName = spriteName;
                 collectibleImages.Add(image);
@@ -44,7 +44,7 @@ namespace PelroNia.Rockcrash.Views.Gameplay
 
             public void Remove(ActorType actorType)
             {
-                var info = GameData.GameData.Static.GizmoInfoByType[actorType];
+                var info = GameData.Static.GizmoInfoByType[actorType];
                 // Removes the first icon with the same sprite, so with duplicate items only one
                 // icon goes per removal; First throws if none matches.
                 var image = collectibleImages.First(ci => ci.ImageName == info.SpriteName);
@@ -202,7 +202,7 @@ namespace PelroNia.Rockcrash.Views.Gameplay
             {
                 elapsedTime += Time.deltaTime;
                 // A zero or negative duration finishes on the first update.
-                return elapsedTime < duration ? TimelineElementState.Playing : TimelineElementState.Finished;
+                return elapsedTime < duration ? TimelineElementState.Running : TimelineElementState.Finished;
             }
         }
 

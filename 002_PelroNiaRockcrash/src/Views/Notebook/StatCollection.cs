@@ -1,5 +1,4 @@
 using System;
-using PelroNia.Rockcrash.Data.Config;
 using UnityEngine;
 
 namespace PelroNia.Rockcrash.Views.Notebook

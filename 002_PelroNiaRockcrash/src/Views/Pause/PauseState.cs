@@ -69,7 +69,7 @@ namespace PelroNia.Rockcrash.Views.Pause
         {
             var levelProgress = GameData.GetLevelProgress(this.levelData.WorldName, this.levelData.LevelName);
 
-            IObjectiveInfo[] objectiveInfo = this.levelData.Objectives.Select(od => new ObjectiveInfo(od.ObjectiveText, GetObjectiveState(levelProgress, od))).ToArray();
+            IObjectiveInfo[] objectiveInfo = this.levelData.Objectives.Select(od => new Multi.ObjectiveInfo(od.ObjectiveText, GetObjectiveState(levelProgress, od))).ToArray();
             
             return objectiveInfo;
         }
@@ -77,7 +77,7 @@ namespace PelroNia.Rockcrash.Views.Pause
         private ObjectiveState GetObjectiveState(GameData.PersistentData.LevelProgress levelProgress, ObjectiveData od)
         {
             // Relies on MetObjectives matching the same ObjectiveData entries held by this level.
-            return levelProgress.MetObjectives.Contains(od) ? ObjectiveState.Met : ObjectiveState.Unmet;
+            return levelProgress.MetObjectives.Contains(od) ? ObjectiveState.Met : ObjectiveState.NotMet;
         }
     }
 }

@@ -1,5 +1,5 @@
-using PelroNia.Common.Integration.UnityInterop;
-using PelroNia.Rockcrash.Data.GameData;
+using static PelroNia.Common.Integration.UnityInterop;
+using static PelroNia.Rockcrash.Data.GameData;
 using PelroNia.Rockcrash.Proto.Social;
 using PelroNia.Rockcrash.Views.Error;
 using System.IO;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using PelroNia.Common;
 using PelroNia.Common.UI;
 using PelroNia.Common.Util;
 using UnityEngine;

@@ -30,7 +30,7 @@ namespace PelroNia.Rockcrash.Views.Transition
         /// Fade out leaves the overlay visible so the covered screen stays hidden until a fade in
         /// runs.
         /// </summary>
-        public IEnumerable<ITimelineElement> FadeOut(float duration)
+        public IEnumerable<ITimelineElement> FadeOut(float duration = 0.5f)
         {
             return TimelineBuilder.Create()
                 .Do(() => InitialiseFadeOut(controllers))
@@ -39,7 +39,7 @@ namespace PelroNia.Rockcrash.Views.Transition
                 .GetElements();
         }
         
-        public IEnumerable<ITimelineElement> FadeIn(float duration)
+        public IEnumerable<ITimelineElement> FadeIn(float duration = 0.5f)
         {
             // Fade in hides the overlay only after the last update, once the elements are clear.
             return TimelineBuilder.Create()

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PelroNia.Chemystery.Prototyping.V1;
 using PelroNia.Rockcrash.Data;
-using PelroNia.Rockcrash.Data.GameData;
+using static PelroNia.Rockcrash.Data.GameData;
 using PelroNia.Rockcrash.Monetization;
 using PelroNia.Rockcrash.Prototype;
 using PelroNia.Rockcrash.Views.Gameplay;
@@ -34,7 +34,7 @@ namespace PelroNia.Rockcrash.Views.Victory
             this.attempt = attempt;
 
             // The next level is resolved once here; when none exists the Next button is hidden.
-            hasNextLevel = GameData.GameData.Configuration.TryGetNextLevelName(levelData.WorldName, levelData.LevelName, out nextLevelName);
+            hasNextLevel = GameData.Configuration.TryGetNextLevelName(levelData.WorldName, levelData.LevelName, out nextLevelName);
             // The success sound plays when the state is built, not when it is entered.
             AudioManager.PlaySFX("Audio/SFX/Level-Success");
         }
@@ -58,10 +58,10 @@ namespace PelroNia.Rockcrash.Views.Victory
 
         private IObjectiveInfo[] GetObjectiveInfo()
         {
-            var levelProgress = GameData.GameData.GetLevelProgress(levelData.WorldName, levelData.LevelName);
+            var levelProgress = GameData.GetLevelProgress(levelData.WorldName, levelData.LevelName);
 
             var res = levelData.Objectives
-                .Select(od => new ObjectiveInfo(od.ObjectiveText, GetObjectiveState(od)))
+                .Select(od => new Multi.ObjectiveInfo(od.ObjectiveText, GetObjectiveState(od)))
                 .ToArray();
 
             return res;
@@ -76,7 +76,7 @@ namespace PelroNia.Rockcrash.Views.Victory
                 }
 
                 // Contains relies on ObjectiveData equality to match entries loaded from progress.
-                return levelProgress.MetObjectives.Contains(od) ? ObjectiveState.AlreadyMet : ObjectiveState.NotMet;
+                return levelProgress.MetObjectives.Contains(od) ? ObjectiveState.Met : ObjectiveState.NotMet;
             }
         }
 
@@ -88,7 +88,7 @@ namespace PelroNia.Rockcrash.Views.Victory
 
             Persistent.Save();
 
-            var ld = GameData.GameData.Configuration.GetLevelData(levelData.WorldName, nextLevelName);
+            var ld = GameData.Configuration.GetLevelData(levelData.WorldName, nextLevelName);
 
             // A new level starts at attempt 1 and may ask for feedback; a restart never does.
             TransitionToStateWithAdvert(new GameplayState(ld, 1, true));

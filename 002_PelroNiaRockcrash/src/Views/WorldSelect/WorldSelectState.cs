@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using PelroNia.Chemystery.Utilities;
 using PelroNia.Common.Util;
 using PelroNia.Rockcrash.Data;
 using PelroNia.Rockcrash.Prototype;
