@@ -259,7 +259,7 @@ namespace UnityEngine
         public static void Log(object message) => Engine.Record("log: " + message);
         public static void LogWarning(object message) => Engine.Record("warning: " + message);
         public static void LogError(object message) => Engine.Record("error: " + message);
-        public static void LogException(Exception e) => Engine.Record($"exception: {e.GetType().Name}: {e.Message}");
+        public static void LogException(Exception e) => Engine.Record($"exception: {e.GetType().Name}: {e.Message}" + (Environment.GetEnvironmentVariable("ENGINE_TRACE") == "1" ? "\n" + e : ""));
     }
 
     public class TextAsset : Object

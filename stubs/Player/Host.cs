@@ -1,0 +1,241 @@
+// The host: does what the engine's player does. It hands UnityInterop the platform stand-ins, builds
+// the UI layout, creates the main camera and the event system as a new Unity scene holds them, puts
+// StartUp on an object and runs frames at 60 a second. Input, pointer events and the printout of
+// the active UI and the world are done here for the typed commands.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using PelroNia.Common;
+using PelroNia.Common.Integration;
+using PelroNia.Rockcrash;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public class Host
+    {
+        public BridgeStandIn Bridge { get; } = new BridgeStandIn();
+        public StoreStandIn Store { get; } = new StoreStandIn();
+        public ShareStandIn Share { get; } = new ShareStandIn();
+        public SocialStandIn Social { get; } = new SocialStandIn();
+        public NotificationsStandIn Notifications { get; } = new NotificationsStandIn();
+
+        private GameObject hovered;
+        private Component pressed;
+        private Component clicked;
+        private Component dragged;
+
+        /// <summary>Starts the game and runs its first frame.</summary>
+        public static Host Boot()
+        {
+            var host = new Host();
+            Directory.CreateDirectory(Application.persistentDataPath);
+            UnityInterop.RegisterUnityBridge(host.Bridge);
+            UnityInterop.RegisterStore(host.Store);
+            UnityInterop.RegisterShare(host.Share);
+            UnityInterop.RegisterSocial(host.Social);
+            UnityInterop.RegisterNotifications(host.Notifications);
+
+            Layout.Build(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "UI.layout")), inScene: true);
+            var camera = new GameObject("Main Camera").AddComponent<Camera>();
+            camera.orthographicSize = 6f;
+            camera.transform.position = new Vector3(0, 0, -10);
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            new GameObject("Game").AddComponent<StartUp>();
+            host.Frame();
+            return host;
+        }
+
+        public void Frame(Action uiEvents = null)
+        {
+            Engine.Frame(uiEvents);
+            Bridge.Tick();
+        }
+
+        public void Run(float seconds)
+        {
+            for (var i = 0; i < Math.Round(seconds / Engine.FrameTime); i++) Frame();
+        }
+
+        /// <summary>A path from the scene root, or one below UI/Views.</summary>
+        public GameObject Find(string path)
+        {
+            try { return GameObjectExtensions.Find(path); }
+            catch (ArgumentException) { return GameObjectExtensions.Find("UI/Views/" + path); }
+        }
+
+        /// <summary>Holds the key for two frames, then lets the rest of the time run.</summary>
+        public void Press(KeyCode key, float seconds = 0.25f)
+        {
+            Input.SetKey(key, true);
+            Frame();
+            Frame();
+            Input.SetKey(key, false);
+            Run(seconds - 2 * Engine.FrameTime);
+        }
+
+        /// <summary>Clicks a button or toggle as a player's click does; false when it is not shown.</summary>
+        public bool Click(string path)
+        {
+            var target = Find(path);
+            if (!target.activeInHierarchy) return false;
+            Frame(() =>
+            {
+                EventSystem.current.SetSelectedGameObject(target);
+                target.GetComponent<IPointerClickHandler>()?.OnPointerClick(new PointerEventData(EventSystem.current));
+            });
+            return true;
+        }
+
+        /// <summary>Sets a slider, toggle (on/off), text field or drop-down (option text) as a player does.</summary>
+        public bool Set(string path, string value)
+        {
+            var target = Find(path);
+            if (!target.activeInHierarchy) return false;
+            Frame(() =>
+            {
+                EventSystem.current.SetSelectedGameObject(target);
+                if (target.GetComponent<Slider>() is Slider slider) slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+                else if (target.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = value == "on";
+                else if (target.GetComponent<InputField>() is InputField field) field.text = value;
+                else if (target.GetComponent<Dropdown>() is Dropdown dropdown) dropdown.value = dropdown.options.FindIndex(o => o.text == value);
+                else throw new ArgumentException(path + " is no slider, toggle, text field or drop-down");
+            });
+            return true;
+        }
+
+        public void MouseDown(int button, float x, float y)
+        {
+            Frame(() =>
+            {
+                MoveTo(x, y);
+                Input.SetMouseButton(button, true);
+                if (button != 0) return;
+                var hit = UIHit();
+                EventSystem.current.SetSelectedGameObject(Handler<Selectable>(hit)?.gameObject);
+                pressed = Handler<IPointerDownHandler>(hit);
+                clicked = Handler<IPointerClickHandler>(hit);
+                dragged = Handler<IDragHandler>(hit);
+                (pressed as IPointerDownHandler)?.OnPointerDown(Pointer());
+            });
+        }
+
+        public void MouseMove(float x, float y)
+        {
+            Frame(() =>
+            {
+                MoveTo(x, y);
+                if (Input.GetMouseButton(0)) (dragged as IDragHandler)?.OnDrag(Pointer());
+            });
+        }
+
+        public void MouseUp(int button)
+        {
+            Frame(() =>
+            {
+                Input.SetMouseButton(button, false);
+                if (button != 0) return;
+                (pressed as IPointerUpHandler)?.OnPointerUp(Pointer());
+                if (clicked != null && Handler<IPointerClickHandler>(UIHit()) == clicked) ((IPointerClickHandler)clicked).OnPointerClick(Pointer());
+                pressed = clicked = dragged = null;
+            });
+        }
+
+        private void MoveTo(float x, float y)
+        {
+            Input.mousePosition = new Vector3(x, y, 0);
+            var hit = UIHit();
+            if (hit == hovered) return;
+            (Handler<IPointerExitHandler>(hovered) as IPointerExitHandler)?.OnPointerExit(Pointer());
+            hovered = hit;
+            (Handler<IPointerEnterHandler>(hovered) as IPointerEnterHandler)?.OnPointerEnter(Pointer());
+        }
+
+        private PointerEventData Pointer() => new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+
+        private GameObject UIHit()
+        {
+            var results = new List<RaycastResult>();
+            EventSystem.current.RaycastAll(Pointer(), results);
+            return results.Select(r => r.gameObject).FirstOrDefault();
+        }
+
+        /// <summary>The first component of type T on the object or its parents.</summary>
+        private static Component Handler<T>(GameObject gameObject)
+        {
+            for (var t = gameObject == null ? null : gameObject.transform; t != null; t = t.parent)
+            {
+                if (t.gameObject.GetComponent<T>() is Component c) return c;
+            }
+            return null;
+        }
+
+        /// <summary>The active UI (texts, images, values, pointer areas) and the world's cells and actors.</summary>
+        public string Show()
+        {
+            var text = new StringBuilder();
+            foreach (var root in Scene.RootObjects.Where(r => r.name == "UI")) ShowUI(root, "", text);
+            foreach (var world in Scene.RootObjects.Where(r => r.name == "World" || r.name == "EditorWorld")) ShowWorld(world, text);
+            return text.ToString();
+        }
+
+        private static void ShowUI(GameObject g, string path, StringBuilder text)
+        {
+            if (!g.activeSelf) return;
+            var parts = new List<string>();
+            var button = g.GetComponent<Button>();
+            if (button != null) parts.Add(button.interactable ? "[button]" : "[button, not interactable]");
+            if (g.GetComponent<Text>() is Text label && label.text.Length > 0) parts.Add("\"" + label.text.Replace("\n", "\\n") + "\"");
+            if (g.GetComponent<Image>() is Image image && image.enabled && (image.sprite != null || image.color.a < 1)) parts.Add($"image {image.sprite?.name ?? "(none)"}{(image.color.a < 1 ? $" alpha {image.color.a:0.##}" : "")}");
+            if (g.GetComponent<Slider>() is Slider slider) parts.Add($"slider {slider.value:0.##}");
+            if (g.GetComponent<Toggle>() is Toggle toggle) parts.Add(toggle.isOn ? "toggle on" : "toggle off");
+            if (g.GetComponent<InputField>() is InputField field) parts.Add($"field \"{field.text}\"");
+            if (g.GetComponent<Dropdown>() is Dropdown dropdown && dropdown.options.Count > 0) parts.Add($"drop-down {dropdown.options[dropdown.value].text}");
+            if (g.GetComponent<IPointerDownHandler>() != null && button == null && g.transform is RectTransform rt)
+            {
+                var r = rt.ScreenRect;
+                parts.Add($"pointer area from ({r.x:0},{r.y:0}) to ({r.x + r.width:0},{r.y + r.height:0})");
+            }
+            if (parts.Count > 0) text.AppendLine($"  {path}: {string.Join(" ", parts)}");
+            foreach (Transform child in g.transform) ShowUI(child.gameObject, path.Length == 0 ? child.name : path + "/" + child.name, text);
+        }
+
+        /// <summary>Cell and actor sprites by their names' first letters, as the README's legend says.</summary>
+        private static readonly Dictionary<string, char> Legend = new Dictionary<string, char>
+        {
+            { "Grass", '.' }, { "Wall", '#' }, { "Empty", ' ' }, { "Door Closed", 'D' }, { "Door Open", 'd' },
+            { "BlueKeyDoor", 'b' }, { "GreenKeyDoor", 'g' }, { "RedKeyDoor", 'r' }, { "CrackedWall", 'c' },
+            { "Lava", 'l' }, { "Ice", 'i' }, { "Water", 'w' }, { "WaterStone", 's' },
+            { "Dude", '@' }, { "Boulder", 'O' }, { "Gem", '*' }, { "Hugger", 'H' }, { "Marcher", 'M' },
+            { "BlueKey", 'B' }, { "RedKey", 'R' }, { "GreenKey", 'G' }, { "Bomb", 'X' }, { "Squidy", 'Q' },
+            { "Spider", 'S' }, { "Explosion", '%' },
+        };
+
+        private static void ShowWorld(GameObject world, StringBuilder text)
+        {
+            var cells = new Dictionary<(int, int), char>();
+            foreach (Transform cell in world.transform)
+            {
+                var m = Regex.Match(cell.name, @"X:(-?\d+),Y:(-?\d+)");
+                if (!m.Success) continue;
+                var sprites = cell.gameObject.GetComponentsInChildren<SpriteRenderer>(false).Where(s => s.sprite != null).ToList();
+                var top = sprites.LastOrDefault(s => s.gameObject != cell.gameObject) ?? sprites.FirstOrDefault();
+                cells[(int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value))] = top == null ? '?' : Legend.TryGetValue(top.sprite.name, out var c) ? c : '?';
+            }
+            if (cells.Count == 0) return;
+            var width = cells.Keys.Max(k => k.Item1) + 1;
+            var height = cells.Keys.Max(k => k.Item2) + 1;
+            text.AppendLine($"  {world.name} {width}x{height}:");
+            for (var y = 0; y < height; y++)
+            {
+                text.AppendLine("  |" + new string(Enumerable.Range(0, width).Select(x => cells.TryGetValue((x, y), out var c) ? c : '?').ToArray()) + "|");
+            }
+        }
+    }
+}
