@@ -66,8 +66,24 @@ namespace Player
         /// <summary>A path from the scene root, or one below UI/Views.</summary>
         public GameObject Find(string path)
         {
-            try { return GameObjectExtensions.Find(path); }
-            catch (ArgumentException) { return GameObjectExtensions.Find("UI/Views/" + path); }
+            var found = Walk(path) ?? Walk("UI/Views/" + path);
+            return found ?? throw new ArgumentException("no object at " + path);
+        }
+
+        /// <summary>Names as in the scene; NAME#N is the Nth of several siblings of that name.</summary>
+        private static GameObject Walk(string path)
+        {
+            IEnumerable<GameObject> level = Scene.RootObjects;
+            GameObject found = null;
+            foreach (var part in path.Split('/'))
+            {
+                var m = Regex.Match(part, @"^(.*)#(\d+)$");
+                var name = m.Success ? m.Groups[1].Value : part;
+                found = level.Where(g => g.name == name).Skip(m.Success ? int.Parse(m.Groups[2].Value) - 1 : 0).FirstOrDefault();
+                if (found == null) return null;
+                level = found.transform.Cast<Transform>().Select(t => t.gameObject);
+            }
+            return found;
         }
 
         /// <summary>Holds the key for two frames, then lets the rest of the time run.</summary>
@@ -180,7 +196,7 @@ namespace Player
         public string Show()
         {
             var text = new StringBuilder();
-            foreach (var root in Scene.RootObjects.Where(r => r.name == "UI")) ShowUI(root, "", text);
+            foreach (var root in Scene.RootObjects.Where(r => r.name == "UI")) ShowUI(root, "UI", text);
             foreach (var world in Scene.RootObjects.Where(r => r.name == "World" || r.name == "EditorWorld")) ShowWorld(world, text);
             return text.ToString();
         }
@@ -191,8 +207,12 @@ namespace Player
             var parts = new List<string>();
             var button = g.GetComponent<Button>();
             if (button != null) parts.Add(button.interactable ? "[button]" : "[button, not interactable]");
-            if (g.GetComponent<Text>() is Text label && label.text.Length > 0) parts.Add("\"" + label.text.Replace("\n", "\\n") + "\"");
+            if (g.GetComponent<Text>() is Text label && label.text.Length > 0)
+            {
+                parts.Add("\"" + label.text.Replace("\n", "\\n") + "\"");
+            }
             if (g.GetComponent<Image>() is Image image && image.enabled && (image.sprite != null || image.color.a < 1)) parts.Add($"image {image.sprite?.name ?? "(none)"}{(image.color.a < 1 ? $" alpha {image.color.a:0.##}" : "")}");
+            if (parts.Count > 0 && button == null && g.transform.parent.GetComponent<Button>() == null) parts.Add($"at ({g.transform.position.x:0},{g.transform.position.y:0})");
             if (g.GetComponent<Slider>() is Slider slider) parts.Add($"slider {slider.value:0.##}");
             if (g.GetComponent<Toggle>() is Toggle toggle) parts.Add(toggle.isOn ? "toggle on" : "toggle off");
             if (g.GetComponent<InputField>() is InputField field) parts.Add($"field \"{field.text}\"");
@@ -202,8 +222,13 @@ namespace Player
                 var r = rt.ScreenRect;
                 parts.Add($"pointer area from ({r.x:0},{r.y:0}) to ({r.x + r.width:0},{r.y + r.height:0})");
             }
-            if (parts.Count > 0) text.AppendLine($"  {path}: {string.Join(" ", parts)}");
-            foreach (Transform child in g.transform) ShowUI(child.gameObject, path.Length == 0 ? child.name : path + "/" + child.name, text);
+            if (parts.Count > 0) text.AppendLine($"  {(path.StartsWith("UI/Views/") ? path.Substring(9) : path)}: {string.Join(" ", parts)}");
+            foreach (Transform child in g.transform)
+            {
+                var same = g.transform.Cast<Transform>().Where(t => t.name == child.name).ToList();
+                var name = same.Count > 1 ? $"{child.name}#{same.IndexOf(child) + 1}" : child.name;
+                ShowUI(child.gameObject, path + "/" + name, text);
+            }
         }
 
         /// <summary>Cell and actor sprites by their names' first letters, as the README's legend says.</summary>

@@ -47,7 +47,7 @@ namespace PelroNia.Rockcrash.Prototype
             var scale = Mathf.Clamp(volumeScale, 0.01f, 1.0f);
             // Converts linear scale to decibels: 1 gives 0 dB, 0.5 about -6 dB, and the 0.01 floor
             // gives -40 dB, avoiding log of zero.
-            var newVolume = Mathf.Log(scale) * 20;
+            var newVolume = Mathf.Log10(scale) * 20;
             // Requires the mixer to expose a parameter named SFXVolume.
             AudioManager.audioMixer.SetFloat("SFXVolume", newVolume);
         }
@@ -55,7 +55,7 @@ namespace PelroNia.Rockcrash.Prototype
         public static void SetBGMVolumeScale(float volumeScale)
         {
             var scale = Mathf.Clamp(volumeScale, 0.01f, 1.0f);
-            var newVolume = Mathf.Log(scale) * 20;
+            var newVolume = Mathf.Log10(scale) * 20;
             // Requires the mixer to expose a parameter named BGMVolume.
             AudioManager.audioMixer.SetFloat("BGMVolume", newVolume);
         }

@@ -82,6 +82,7 @@ namespace PelroNia.Rockcrash.Data.Actors
                     var pushed = pusher.TryPush(direction, MoveDuration);
                     if (pushed)
                     {
+                        World.Stats.BouldersPushed += 1;
                         StartMove(direction, destination);
                         return true;
                     }
