@@ -70,20 +70,22 @@ namespace Player
             return found ?? throw new ArgumentException("no object at " + path);
         }
 
-        /// <summary>Names as in the scene; NAME#N is the Nth of several siblings of that name.</summary>
+        /// <summary>Names as in the scene (a name may hold "/"); NAME#N is the Nth of several siblings of that name.</summary>
         private static GameObject Walk(string path)
         {
             IEnumerable<GameObject> level = Scene.RootObjects;
-            GameObject found = null;
-            foreach (var part in path.Split('/'))
+            while (true)
             {
-                var m = Regex.Match(part, @"^(.*)#(\d+)$");
-                var name = m.Success ? m.Groups[1].Value : part;
-                found = level.Where(g => g.name == name).Skip(m.Success ? int.Parse(m.Groups[2].Value) - 1 : 0).FirstOrDefault();
+                var m = Regex.Match(path, @"^([^/]*)#(\d+)(/|$)");
+                var found = m.Success
+                    ? level.Where(g => g.name == m.Groups[1].Value).Skip(int.Parse(m.Groups[2].Value) - 1).FirstOrDefault()
+                    : level.Where(g => path == g.name || path.StartsWith(g.name + "/")).OrderByDescending(g => g.name.Length).FirstOrDefault();
                 if (found == null) return null;
+                var rest = path.Substring(m.Success ? m.Groups[1].Length + m.Groups[2].Length + 1 : found.name.Length);
+                if (rest.Length == 0) return found;
+                path = rest.Substring(1);
                 level = found.transform.Cast<Transform>().Select(t => t.gameObject);
             }
-            return found;
         }
 
         /// <summary>Holds the key for two frames, then lets the rest of the time run.</summary>

@@ -13,7 +13,7 @@ namespace Player
   wait S                 run S seconds
   press KEY [S]          press a key (W, A, S, D, R, F3, F9, F11, ...) and run S seconds (0.25)
   hold KEY | release KEY hold a key down until released
-  click PATH [S]         click a button or toggle by its path, then run S seconds (1)
+  click PATH [S]         click a button or toggle by its path (spaces allowed), then run S seconds (1)
   set PATH VALUE         set a slider (0..1), toggle (on/off), text field or drop-down (option)
   mouse down B X Y       press mouse button B (0 left, 1 right, 2 middle) at screen point X Y
   mouse move X Y         move the pointer (960x540 screen, from the bottom left)
@@ -61,8 +61,11 @@ World legend: . grass  # wall  ' ' empty  D/d door closed/open  b g r key doors 
                 case "hold": Input.SetKey(Key(1), true); host.Frame(); break;
                 case "release": Input.SetKey(Key(1), false); host.Frame(); break;
                 case "click":
-                    if (!host.Click(w[1])) Console.WriteLine("  ? " + w[1] + " is not shown");
-                    else host.Run(w.Length > 2 ? F(2) : 1f);
+                    var seconds = 1f;
+                    var timed = w.Length > 2 && float.TryParse(w[w.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
+                    var path = line.Substring(6, line.Length - 6 - (timed ? w[w.Length - 1].Length : 0)).Trim();
+                    if (!host.Click(path)) Console.WriteLine("  ? " + path + " is not shown");
+                    else host.Run(timed ? seconds : 1f);
                     break;
                 case "set":
                     var value = line.Substring(line.IndexOf(w[1], StringComparison.Ordinal) + w[1].Length).Trim();
