@@ -9,12 +9,15 @@ using PelroNia.Common.Data.Grid;
 using PelroNia.Rockcrash;
 using PelroNia.Rockcrash.Data;
 using PelroNia.Rockcrash.Data.Actors;
+using PelroNia.Rockcrash.Monetization;
 using PelroNia.Rockcrash.Prototype;
 using PelroNia.Rockcrash.Serialization;
+using PelroNia.Rockcrash.Views.Feedback;
 using PelroNia.Rockcrash.Views.Gameplay;
 using Player;
 using UnityEngine;
 using UnityEngine.UI;
+using Xunit;
 
 namespace Rockcrash.Tests
 {
@@ -28,7 +31,18 @@ namespace Rockcrash.Tests
 
         private static Host host;
 
-        public static Host Host => host ?? (host = Host.Boot());
+        /// <summary>The feedback prompt and adverts stay off unless a test turns them on.</summary>
+        public static Host Host
+        {
+            get
+            {
+                if (host != null) return host;
+                host = Host.Boot();
+                FeedbackManager.DisableFeedback(false);
+                AdManager.AdsDisabled = true;
+                return host;
+            }
+        }
 
         /// <summary>Lets pending transitions end, hides every view, removes worlds and starts a new StartUp.</summary>
         public static Host Restart()
@@ -45,6 +59,13 @@ namespace Rockcrash.Tests
             new GameObject("Game").AddComponent<StartUp>();
             Host.Frame();
             return Host;
+        }
+
+        /// <summary>Clicks and lets the square transition end.</summary>
+        public static void Click(string path, float seconds = 1.2f)
+        {
+            Assert.True(Host.Click(path), path + " is not shown");
+            Host.Run(seconds);
         }
 
         public static string Text(string path) => Host.Find(path).GetComponent<Text>().text;
@@ -66,13 +87,10 @@ namespace Rockcrash.Tests
         /// <summary>From the splash: Start, the world, then the level button on its page.</summary>
         public static void StartLevel(int world, int level)
         {
-            Host.Click("SplashView/StartButton");
-            Host.Run(1.2f);
-            Host.Click($"WorldSelectView/Panel/Page0/WorldButton(Clone)#{world}");
-            Host.Run(1.2f);
-            if (level > 4) { Host.Click("LevelSelectView/Panel/NextButton"); Host.Run(0.1f); }
-            Host.Click($"LevelSelectView/Panel/Page{(level - 1) / 4}/LevelButton(Clone)#{(level - 1) % 4 + 1}");
-            Host.Run(1.2f);
+            Click("SplashView/StartButton");
+            Click($"WorldSelectView/Panel/Page0/WorldButton(Clone)#{world}");
+            if (level > 4) Click("LevelSelectView/Panel/NextButton", 0.1f);
+            Click($"LevelSelectView/Panel/Page{(level - 1) / 4}/LevelButton(Clone)#{(level - 1) % 4 + 1}");
         }
 
         /// <summary>The world's rows as the host prints them.</summary>
