@@ -14,6 +14,7 @@ using PelroNia.Rockcrash.Prototype;
 using PelroNia.Rockcrash.Serialization;
 using PelroNia.Rockcrash.Views.Feedback;
 using PelroNia.Rockcrash.Views.Gameplay;
+using PelroNia.Rockcrash.Views.Notebook;
 using Player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -59,6 +60,18 @@ namespace Rockcrash.Tests
             new GameObject("Game").AddComponent<StartUp>();
             Host.Frame();
             return Host;
+        }
+
+        /// <summary>Forgets the world's progress, then marks its first levels complete.</summary>
+        public static void Progress(string world, int completeLevels)
+        {
+            var levels = GameData.Persistent.Worlds.First(w => w.WorldName == world).Levels;
+            for (var i = 0; i < levels.Count; i++)
+            {
+                levels[i].Complete = i < completeLevels;
+                levels[i].MetObjectives.Clear();
+                levels[i].BestStats = new StatCollection();
+            }
         }
 
         /// <summary>Clicks and lets the square transition end.</summary>

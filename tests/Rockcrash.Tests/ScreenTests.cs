@@ -142,10 +142,9 @@ namespace Rockcrash.Tests
         public void WorldSelectShowsStarsAndLevelSelectLocksLevelsBeyondTwoAfterTheLastCompleted()
         {
             Game.Restart();
-            var easy = GameData.Persistent.Worlds.First(w => w.WorldName == "Easy");
-            foreach (var level in easy.Levels) { level.Complete = false; level.MetObjectives.Clear(); }
-            easy.Levels[0].Complete = true;
-            easy.Levels[0].MetObjectives.Add(new ObjectiveData { Type = ObjectiveType.CompleteLevel });
+            Game.Progress("Easy", 1);
+            Game.Progress("Caves", 0);
+            GameData.Persistent.Worlds[0].Levels[0].MetObjectives.Add(new ObjectiveData { Type = ObjectiveType.CompleteLevel });
 
             Game.Click("SplashView/StartButton");
             Assert.Equal("1 / 15", Game.Text("WorldSelectView/Panel/Page0/WorldButton(Clone)#1/Progress"));
