@@ -239,7 +239,7 @@ namespace Rockcrash.Tests
             Assert.Null(Game.ActorAt(world, 6, 1));
             Assert.Equal(ActorType.Player, Game.ActorAt(world, 5, 1));
 
-            Game.Move(world, Direction.East, 0.5f);
+            Game.Move(world, Direction.East, 1f);
             Assert.False(world.Player.IsAlive);
             Assert.True(world.Player.HasBeenDestroyed);
         }
