@@ -135,6 +135,7 @@ namespace Rockcrash.Tests
         {
             var world = new World(level);
             new GameObject("Driver").AddComponent<Driver>().World = world;
+            Host.Frame();
             world.StartSimulation();
             return world;
         }
