@@ -131,9 +131,9 @@ namespace Rockcrash.Tests
 
             var before = string.Join("|", Game.Board()).IndexOf('@');
             Game.Host.MouseDown(0, 860, 160);
-            Game.Host.Run(0.3f);
+            Game.Host.Run(0.1f);
             Game.Host.MouseUp(0);
-            Game.Host.Run(0.3f);
+            Game.Host.Run(0.4f);
             Assert.Equal(before + 1, string.Join("|", Game.Board()).IndexOf('@'));
         }
 
