@@ -129,6 +129,7 @@ namespace Rockcrash.Tests
             }
             Assert.Equal(new[] { Direction.North, Direction.None, Direction.South, Direction.None, Direction.West, Direction.None }, seen);
 
+            Game.Host.Run(0.5f);
             var before = string.Join("|", Game.Board()).IndexOf('@');
             Game.Host.MouseDown(0, 860, 160);
             Game.Host.Run(0.1f);
