@@ -27,7 +27,9 @@ namespace Rockcrash.Tests
         [ModuleInitializer]
         internal static void UseTemporaryData()
         {
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "rockcrash-tests-" + Guid.NewGuid()));
+            var folder = Path.Combine(Path.GetTempPath(), "rockcrash-tests-" + Guid.NewGuid());
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
+            AppDomain.CurrentDomain.ProcessExit += (o, e) => Directory.Delete(folder, true);
         }
 
         private static Host host;
