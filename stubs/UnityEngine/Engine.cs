@@ -26,7 +26,6 @@ namespace UnityEngine
         /// <summary>One frame: fixed steps that fit, the host's UI events, Start and Update, then the destroys.</summary>
         public static void Frame(Action uiEvents = null)
         {
-            Time.frameCount++;
             Time.now += FrameTime;
             Time.inFixed = true;
             while (Time.fixedNow + Time.fixedDeltaTime <= Time.now + 1e-6)
@@ -166,7 +165,6 @@ namespace UnityEngine
         public static float time => (float)(inFixed ? fixedNow : now);
         public static float deltaTime => inFixed ? fixedDeltaTime : Engine.FrameTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static int frameCount { get; internal set; }
     }
 
     public enum KeyCode
@@ -191,7 +189,6 @@ namespace UnityEngine
     {
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         private static readonly bool[] mouseHeld = new bool[3];
         private static readonly bool[] mouseDown = new bool[3];
         private static readonly bool[] mouseUp = new bool[3];
@@ -203,7 +200,6 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => throw new ArgumentOutOfRangeException(nameof(index));
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => mouseHeld[button];
         public static bool GetMouseButtonDown(int button) => mouseDown[button];
         public static bool GetMouseButtonUp(int button) => mouseUp[button];
@@ -211,7 +207,7 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool isHeld)
         {
             if (isHeld && held.Add(key)) down.Add(key);
-            if (!isHeld && held.Remove(key)) up.Add(key);
+            if (!isHeld) held.Remove(key);
         }
 
         public static void SetMouseButton(int button, bool isHeld)
@@ -224,7 +220,6 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             down.Clear();
-            up.Clear();
             Array.Clear(mouseDown, 0, 3);
             Array.Clear(mouseUp, 0, 3);
         }
@@ -338,13 +333,6 @@ namespace UnityEngine
             var p = transform.position;
             return new Vector3(p.x + (screen.x - Screen.width / 2f) * unitsPerPixel, p.y + (screen.y - Screen.height / 2f) * unitsPerPixel, screen.z);
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 world)
-        {
-            var pixelsPerUnit = Screen.height / (2 * orthographicSize);
-            var p = transform.position;
-            return new Vector3((world.x - p.x) * pixelsPerUnit + Screen.width / 2f, (world.y - p.y) * pixelsPerUnit + Screen.height / 2f, 0);
-        }
     }
 
     public static class RectTransformUtility
@@ -401,7 +389,5 @@ namespace UnityEngine.Audio
             Engine.Record($"mixer: {parameterName} = {value:0.0} dB");
             return true;
         }
-
-        public bool GetFloat(string parameterName, out float value) => parameters.TryGetValue(parameterName, out value);
     }
 }
