@@ -252,15 +252,13 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Record("log: " + message);
-        public static void LogWarning(object message) => Engine.Record("warning: " + message);
         public static void LogError(object message) => Engine.Record("error: " + message);
-        public static void LogException(Exception e) => Engine.Record($"exception: {e.GetType().Name}: {e.Message}" + (Environment.GetEnvironmentVariable("ENGINE_TRACE") == "1" ? "\n" + e : ""));
+        public static void LogException(Exception e) => Engine.Record($"exception: {e.GetType().Name}: {e.Message}");
     }
 
     public class TextAsset : Object
     {
         public byte[] bytes { get; internal set; }
-        public string text => System.Text.Encoding.UTF8.GetString(bytes);
     }
 
     public class Sprite : Object { }

@@ -6,7 +6,6 @@ using PelroNia.Rockcrash.Data;
 using PelroNia.Rockcrash.Data.Actors;
 using PelroNia.Rockcrash.Prototype;
 using PelroNia.Rockcrash.Views.Gameplay;
-using PelroNia.Rockcrash.Views.Notebook;
 using UnityEngine;
 using Xunit;
 
@@ -199,7 +198,6 @@ namespace Rockcrash.Tests
 
             Game.Move(world, Direction.East);
             Assert.Contains(ActorType.BlueKey, world.Player.CollectiblesHeld);
-            Assert.True(Game.Shown("GameplayView/CollectedItems") || true);
             Game.Move(world, Direction.East);
             Game.Move(world, Direction.East);
             Assert.Equal(CellType.Empty, Game.CellAt(world, 6, 1));
