@@ -6,6 +6,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using PelroNia.Common.Data.Grid;
+using PelroNia.Common.Integration;
 using PelroNia.Rockcrash;
 using PelroNia.Rockcrash.Data;
 using PelroNia.Rockcrash.Data.Actors;
@@ -47,10 +48,17 @@ namespace Rockcrash.Tests
             }
         }
 
-        /// <summary>Lets pending transitions end, hides every view, removes worlds and starts a new StartUp.</summary>
-        public static Host Restart()
+        public const string CavesProduct = "com.pelronia.rockcrash.worldpack_caves";
+
+        /// <summary>Lets pending transitions end, hides every view, removes worlds and starts a new StartUp
+        /// with a fresh store stand-in, where this test's own call marks a product bought.</summary>
+        public static Host Restart(string boughtProduct = null)
         {
             Host.Run(2f);
+            var store = new StoreStandIn();
+            if (boughtProduct != null) store.MarkBought(boughtProduct);
+            UnityInterop.RegisterStore(store);
+            GameData.Store.PurchasedWorlds.Clear();
             foreach (var root in Scene.RootObjects.Where(r => r.name == "Game" || r.name == "World" || r.name == "EditorWorld" || r.name == "Driver"))
             {
                 UnityEngine.Object.Destroy(root);

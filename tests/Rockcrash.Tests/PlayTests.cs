@@ -54,7 +54,7 @@ namespace Rockcrash.Tests
         [InlineData(2, 1, "D D _ _ D S _ A D D D")]
         public void EveryLevelCanBeWon(int world, int level, string keys)
         {
-            Game.Restart();
+            Game.Restart(world == 2 ? Game.CavesProduct : null);
             Game.Progress(world == 1 ? "Easy" : "Caves", level - 1);
             Game.StartLevel(world, level);
             Game.Keys(keys + " _");

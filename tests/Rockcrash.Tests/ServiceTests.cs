@@ -13,34 +13,35 @@ namespace Rockcrash.Tests
 {
     public class ServiceTests
     {
-        private const string CavesProduct = "com.pelronia.rockcrash.worldpack_caves";
-
         private static GameData.ConfigurationData.WorldConfiguration Caves => GameData.Configuration.Worlds.First(w => w.WorldName == "Caves");
 
         [Fact]
-        public void TheStoreAnswersUnpaidAndOnlyABoughtProductUnlocksItsWorldAndStopsAdverts()
+        public void ALockedWorldAsksTheStoreShowsItsRefusalAndOpensOnlyOnceBoughtWhichStopsAdverts()
         {
             Game.Restart();
-            Assert.True(Game.Saw("store: initialised with " + CavesProduct));
-            Assert.True(Caves.Locked);
-            string failure = null;
-            var bought = false;
-            GameData.Store.PurchaseWorld("Caves", () => bought = true, reason => failure = reason);
-            Assert.False(bought);
-            Assert.Equal("Payment not made", failure);
+            Assert.True(Game.Saw("store: initialised with " + Game.CavesProduct));
+            Game.Click("SplashView/StartButton");
+            Game.Click("WorldSelectView/Panel/Page0/WorldButton(Clone)#2");
+            Assert.True(Game.Saw("store: purchase of " + Game.CavesProduct));
+            Assert.Equal("Payment not made", Game.Text("ErrorView/Panel/Text"));
+            Assert.False(Game.Shown("LevelSelectView"));
+            Game.Click("ErrorView/Panel/OKButton");
+            Assert.False(Game.Shown("ErrorView"));
             Assert.True(Caves.Locked);
 
             AdManager.AdsDisabled = false;
             try
             {
-                Game.Host.Store.MarkBought(CavesProduct);
-                GameData.Store.Initialize();
+                Game.Restart(Game.CavesProduct);
                 Assert.False(Caves.Locked);
                 Assert.True(AdManager.AdsDisabled);
+                Game.Click("SplashView/StartButton");
+                Game.Click("WorldSelectView/Panel/Page0/WorldButton(Clone)#2");
+                Assert.True(Game.Shown("LevelSelectView"));
+                Assert.False(Game.Saw("store: purchase"));
             }
             finally
             {
-                GameData.Store.PurchasedWorlds.Clear();
                 AdManager.AdsDisabled = true;
             }
         }

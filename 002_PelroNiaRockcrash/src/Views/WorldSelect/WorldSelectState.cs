@@ -3,6 +3,7 @@ using System.Linq;
 using PelroNia.Common.Util;
 using PelroNia.Rockcrash.Data;
 using PelroNia.Rockcrash.Prototype;
+using PelroNia.Rockcrash.Views.Error;
 using PelroNia.Rockcrash.Views.Level;
 using PelroNia.Rockcrash.Views.Splash;
 
@@ -33,7 +34,10 @@ namespace PelroNia.Rockcrash.Views.WorldSelect
 
         public void SelectWorld(string worldName)
         {
-            TransitionToState(new LevelSelectState(worldName));
+            if (GameData.GetWorldData(worldName).Item1.Locked)
+                GameData.Store.PurchaseWorld(worldName, () => TransitionToState(new LevelSelectState(worldName)), ErrorUtil.ShowError);
+            else
+                TransitionToState(new LevelSelectState(worldName));
         }
 
         protected override void BindViewModel(WorldSelectView view)
