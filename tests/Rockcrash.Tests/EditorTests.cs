@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using PelroNia.Rockcrash.Data;
 using UnityEngine;
 using Xunit;
 
@@ -76,45 +77,37 @@ namespace Rockcrash.Tests
         public void FieldsEditTheLevelAndSaveAndLoadGoThroughTheDataFolder()
         {
             OpenEditor();
-            try
-            {
-                Game.Click(Editor + "CellTypesPanel/IceButton", 0.1f);
-                Paint(0, (480, 270));
-                Game.Host.Set(Editor + "Settings/LevelName", "Frozen");
-                Game.Host.Set(Editor + "Settings/GemsRequired", "many");
-                Assert.Equal("0", Game.Host.Find(Editor + "Settings/GemsRequired").GetComponent<UnityEngine.UI.InputField>().text);
-                Game.Host.Set(Editor + "Settings/TimeAllowed", "45");
-                Game.Host.Set(Editor + "Objectives/Objective1/ObjectiveType", "MaxTimeTaken");
-                Game.Host.Set(Editor + "Objectives/Objective1/ObjectiveTarget", "20");
+            Game.Click(Editor + "CellTypesPanel/IceButton", 0.1f);
+            Paint(0, (480, 270));
+            Game.Host.Set(Editor + "Settings/LevelName", "Frozen");
+            Game.Host.Set(Editor + "Settings/GemsRequired", "many");
+            Assert.Equal("0", Game.Host.Find(Editor + "Settings/GemsRequired").GetComponent<UnityEngine.UI.InputField>().text);
+            Game.Host.Set(Editor + "Settings/TimeAllowed", "45");
+            Game.Host.Set(Editor + "Objectives/Objective1/ObjectiveType", "MaxTimeTaken");
+            Game.Host.Set(Editor + "Objectives/Objective1/ObjectiveTarget", "20");
+            Assert.Equal("Collect 1 gems", GameData.Configuration.GetLevelData("Easy", "Level 1").Objectives[0].ObjectiveText);
 
-                Game.Click(Editor + "Menu/SaveButton", 0.1f);
-                Assert.EndsWith("unknown.json", Game.Host.Find(Editor + "SaveDialog/FileName").GetComponent<UnityEngine.UI.InputField>().text);
-                Game.Host.Set(Editor + "SaveDialog/FileName", "frozen.json");
-                Game.Click(Editor + "SaveDialog/SaveButton", 0.1f);
-                var file = Path.Combine(Application.persistentDataPath, "frozen.json");
-                var saved = File.ReadAllText(file);
-                Assert.Contains("\"LevelName\": \"Frozen\"", saved);
-                Assert.Contains("\"TimeAllowed\": 45.0", saved);
-                Assert.Contains("\"Type\": 4", saved);
+            Game.Click(Editor + "Menu/SaveButton", 0.1f);
+            Assert.EndsWith("unknown.json", Game.Host.Find(Editor + "SaveDialog/FileName").GetComponent<UnityEngine.UI.InputField>().text);
+            Game.Host.Set(Editor + "SaveDialog/FileName", "frozen.json");
+            Game.Click(Editor + "SaveDialog/SaveButton", 0.1f);
+            var file = Path.Combine(Application.persistentDataPath, "frozen.json");
+            var saved = File.ReadAllText(file);
+            Assert.Contains("\"LevelName\": \"Frozen\"", saved);
+            Assert.Contains("\"TimeAllowed\": 45.0", saved);
+            Assert.Contains("\"Type\": 4", saved);
 
-                Game.Click(Editor + "Menu/NewButton", 0.1f);
-                Assert.Equal(new string('.', 16), Game.Board()[8]);
-                Game.Click(Editor + "Menu/LoadButton", 0.1f);
-                Game.Click($"{Editor}LoadDialog/LoadButtonBar(Clone)/{file} Button", 0.1f);
-                Assert.Equal("........i.......", Game.Board()[8]);
-                Assert.Equal("Frozen", Game.Host.Find(Editor + "Settings/LevelName").GetComponent<UnityEngine.UI.InputField>().text);
-                Assert.False(Game.Shown(Editor + "LoadDialog"));
-            }
-            finally
-            {
-                Game.Click(Editor + "Menu/NewButton", 0.1f);
-                Game.Host.Set(Editor + "Objectives/Objective1/ObjectiveType", "MinGemsCollected");
-                Game.Host.Set(Editor + "Objectives/Objective1/ObjectiveTarget", "1");
-            }
+            Game.Click(Editor + "Menu/NewButton", 0.1f);
+            Assert.Equal(new string('.', 16), Game.Board()[8]);
+            Game.Click(Editor + "Menu/LoadButton", 0.1f);
+            Game.Click($"{Editor}LoadDialog/LoadButtonBar(Clone)/{file} Button", 0.1f);
+            Assert.Equal("........i.......", Game.Board()[8]);
+            Assert.Equal("Frozen", Game.Host.Find(Editor + "Settings/LevelName").GetComponent<UnityEngine.UI.InputField>().text);
+            Assert.False(Game.Shown(Editor + "LoadDialog"));
         }
 
         [Fact]
-        public void TestPlaysALevelWithOnePlayerAndANameAndF9ReturnsToTheEditor()
+        public void TestPlaysALevelWithOnePlayerAndANameF9ReturnsToTheEditorAndAWinIsSaved()
         {
             OpenEditor();
             Game.Click(Editor + "Menu/TestButton", 0.1f);
@@ -134,6 +127,19 @@ namespace Rockcrash.Tests
             Game.Keys("F9");
             Assert.True(Game.Shown("EditorView"));
             Assert.Equal("........@.......", Game.Board()[8]);
+
+            Game.Click(Editor + "CellTypesPanel/DoorClosedButton", 0.1f);
+            Paint(0, (548, 270));
+            Game.Host.Set(Editor + "Objectives/Objective1/ObjectiveType", "MaxStepsTaken");
+            Game.Host.Set(Editor + "Objectives/Objective1/ObjectiveTarget", "2");
+            Game.Click(Editor + "Menu/TestButton", 0.1f);
+            Game.Keys("D");
+            Game.Click("GameplayView/PauseButton");
+            Assert.Equal("Complete the level in no more than 2 steps", Game.Text("MultiView/Panel/Objectives/Objective1/Description"));
+            Game.Click("MultiView/Panel/ResumeNextButton");
+            Game.Keys("D _");
+            Assert.True(Game.Shown("WorldCompleteView"));
+            Assert.Contains(new ObjectiveData { Type = ObjectiveType.MaxStepsTaken, Target = 2 }, GameData.GetLevelProgress("Editor", "Mine").MetObjectives);
         }
 
         [Fact]

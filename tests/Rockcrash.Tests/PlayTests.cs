@@ -45,20 +45,39 @@ namespace Rockcrash.Tests
             Assert.Contains("\"SelectedLevelName\": \"Level 2\"", SavedFile);
         }
 
-        [Theory]
-        [InlineData(1, 1, "D D S S D D D")]
-        [InlineData(1, 2, "S S W W D D D _ _ D D D D S S")]
-        [InlineData(1, 3, "D D D D D D D S S A A _ A S S D D D D D D D")]
-        [InlineData(1, 4, "D D _ _ D D D D D S S S")]
-        [InlineData(1, 5, "D D _ _ D S S D D D _ D D S")]
-        [InlineData(2, 1, "D D _ _ D S _ A D D D")]
-        public void EveryLevelCanBeWon(int world, int level, string keys)
+        /// <summary>The README's winning keys of each level, and a second run of level 1 for its third gem.</summary>
+        [Fact]
+        public void EveryLevelCanBeWonWithAllItsStars()
         {
-            Game.Restart(world == 2 ? Game.CavesProduct : null);
-            Game.Progress(world == 1 ? "Easy" : "Caves", level - 1);
-            Game.StartLevel(world, level);
-            Game.Keys(keys + " _");
-            Assert.True(Game.Saw($"analytics: LevelFinished WorldName={(world == 1 ? "Easy" : "Caves")}, LevelName=Level {level}"));
+            Game.Restart(Game.CavesProduct);
+            Game.Progress("Easy", 0);
+            Game.Progress("Caves", 0);
+            foreach (var (world, level, keys) in new[]
+            {
+                ("Easy", 1, "D D S S D D D"),
+                ("Easy", 1, "D D S S D D W W D S S"),
+                ("Easy", 2, "S S W W D D D _ _ D D D D S S"),
+                ("Easy", 3, "D D D D D D D S S A A _ A S S D D D D D D D"),
+                ("Easy", 4, "D D _ _ D D D D D S S S"),
+                ("Easy", 5, "D D _ _ D S S D D D _ D D S"),
+                ("Caves", 1, "D D _ _ D S _ A D D D"),
+            })
+            {
+                Game.Restart(Game.CavesProduct);
+                Game.StartLevel(world == "Easy" ? 1 : 2, level);
+                Game.Keys(keys + " _");
+                Assert.True(Game.Saw($"analytics: LevelFinished WorldName={world}, LevelName=Level {level}"));
+                if (world == "Easy" && level == 5)
+                {
+                    Assert.True(Game.Saw("social: achievement rockcrash.stars_collected reported"));
+                    Assert.True(Game.Saw("social: achievement rockcrash.all_three_stars reported"));
+                }
+            }
+
+            Game.Restart();
+            Game.Click("SplashView/StartButton");
+            Assert.Equal("15 / 15", Game.Text("WorldSelectView/Panel/Page0/WorldButton(Clone)#1/Progress"));
+            Assert.Equal("3 / 3", Game.Text("WorldSelectView/Panel/Page0/WorldButton(Clone)#2/Progress"));
         }
 
         [Fact]
@@ -75,6 +94,7 @@ namespace Rockcrash.Tests
             Game.Keys("D D _ _ D S S D D D _ D D S _");
             Assert.Equal("Victory", Game.Text("MultiView/Panel/Banner/Text"));
             Assert.False(Game.Shown("MultiView/Panel/ResumeNextButton"));
+            Assert.Equal(2, GameData.GetLevelProgress("Easy", "Level 5").BestStats.BouldersPushed);
 
             Game.Click("MultiView/Panel/RestartButton");
             Assert.True(Game.Saw("LevelRestarted WorldName=Easy, LevelName=Level 5, Attempt=2, Reason=Replay"));
@@ -261,16 +281,18 @@ namespace Rockcrash.Tests
         public void EachMonsterMovesItsOwnWayAndKillsThePlayerByEnteringItsCell()
         {
             Game.Restart();
-            var world = Game.Play(Game.Level(30, 0, "@#######", "#  M   #", "#S######", "# ##   #", "####H  #", "#Q     #", "########"));
+            var world = Game.Play(Game.Level(30, 0, "@#######", "#  M   #", "#S######", "# ##   #", "###  H #", "#Q     #", "########"));
             Game.Host.Run(0.25f);
             Assert.Equal(ActorType.Marcher, Game.ActorAt(world, 2, 1));
             Assert.Equal(ActorType.Spider, Game.ActorAt(world, 1, 3));
-            Assert.Equal(ActorType.Hugger, Game.ActorAt(world, 5, 4));
+            Assert.Equal(ActorType.Hugger, Game.ActorAt(world, 4, 4));
             Assert.Equal(ActorType.Squidy, Game.ActorAt(world, 1, 5));
             Game.Host.Run(0.3f);
-            Assert.Equal(ActorType.Hugger, Game.ActorAt(world, 5, 3));
+            Assert.Equal(ActorType.Hugger, Game.ActorAt(world, 4, 3));
             Assert.Equal(ActorType.Spider, Game.ActorAt(world, 1, 2));
             Assert.Equal(ActorType.Marcher, Game.ActorAt(world, 2, 1));
+            Game.Host.Run(0.2f);
+            Assert.Equal(ActorType.Hugger, Game.ActorAt(world, 5, 3));
 
             Game.Restart();
             world = Game.Play(Game.Level(30, 0, "######", "#@  M#", "######"));

@@ -95,10 +95,13 @@ namespace Rockcrash.Tests
             Game.Progress("Easy", 0);
             Game.StartLevel(1, 1);
             Assert.True(Game.Saw("analytics: LevelStarted WorldName=Easy, LevelName=Level 1"));
+            Game.Keys("D D S S D D D _");
+            Game.Click("MultiView/Panel/ResumeNextButton");
+            Assert.True(Game.Saw("analytics: LevelStarted WorldName=Easy, LevelName=Level 2"));
             Game.Keys("F11");
-            Assert.True(Game.Saw("analytics: LevelFailed WorldName=Easy, LevelName=Level 1, Reason=Timeout"));
+            Assert.True(Game.Saw("analytics: LevelFailed WorldName=Easy, LevelName=Level 2, Reason=Timeout"));
             Game.Click("GameOverView/Panel/LevelSelectButton");
-            Assert.True(Game.Saw("analytics: LevelAbandonded WorldName=Easy, LevelName=Level 1, Attempt=1"));
+            Assert.True(Game.Saw("analytics: LevelAbandonded WorldName=Easy, LevelName=Level 2, Attempt=1"));
         }
 
         [Fact]

@@ -110,6 +110,7 @@ namespace PelroNia.Rockcrash.Data
             // {0} is the value of Target.
             AddObjectiveInfo(ObjectiveType.MaxTimeTaken, "Complete the level in less than {0} seconds");
             AddObjectiveInfo(ObjectiveType.MaxBouldersMoved, "Move no more than {0} boulders");
+            AddObjectiveInfo(ObjectiveType.MaxStepsTaken, "Complete the level in no more than {0} steps");
         }
 
         private void AddCellInfo(CellInfo cellInfo)

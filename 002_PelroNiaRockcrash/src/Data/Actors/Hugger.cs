@@ -21,7 +21,7 @@ namespace PelroNia.Rockcrash.Data.Actors
 
             for ( var index = 0; index < 4; ++index )
             {
-                cursor = cursor.RotateClockwise();
+                cursor = cursor.RotateAntiClockwise();
                 if ( !TryGetNeighbour( Cell, cursor, out var neighbour ) ) continue;
                 if ( !CanEnter( neighbour ) ) continue;
 

@@ -34,6 +34,7 @@ namespace PelroNia.Rockcrash.Data.Objective
                 case ObjectiveType.MaxMonstersKilled: return stats.MonstersKilled <= objective.Target;
                 case ObjectiveType.MaxTimeTaken:      return timeTaken <= objective.Target;
                 case ObjectiveType.MaxBouldersMoved:  return stats.BouldersPushed <= objective.Target;
+                case ObjectiveType.MaxStepsTaken:     return stats.StepsTaken <= objective.Target;
                 default:                              return false;
             }
         }

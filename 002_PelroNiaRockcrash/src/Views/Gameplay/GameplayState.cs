@@ -166,14 +166,15 @@ namespace PelroNia.Rockcrash.Views.Gameplay
         {
             RockcrashAnalytics.LevelFinished(World.LevelData, Attempt, World.Stats.TimeRemaining);
 
-            // First throws if no saved world matches the level's world name.
+            // Creates the world's and level's records when missing, e.g. for a level tested from
+            // the editor, so the lookup below finds the world.
+            var levelProgress = GameData.GetLevelProgress(World.LevelData.WorldName, World.LevelData.LevelName);
+
             var worldProgress = Persistent.Worlds.First(w => w.WorldName == World.LevelData.WorldName);
 
             // The count before this win is taken so a world-complete screen is shown only on the
             // win that completes the last level, not on later replays.
             int wasCount = worldProgress.Levels.Where(l => l.Complete).Count();
-
-            var levelProgress = GameData.GetLevelProgress(World.LevelData.WorldName, World.LevelData.LevelName);
 
             var allMetObjectives = ObjectiveUtil.GetMetObjectives(World.LevelData, World.Stats);
             // Only objectives not already saved count as just met, so repeat wins never add

@@ -18,10 +18,9 @@ namespace PelroNia.Rockcrash.Views.Gameplay
         public float TimeAllowed { get; set; }
 
         /// <summary>
-        /// One shared array serves every level without its own objectives, so changing an element
-        /// affects all of them.
+        /// A new array each time, so every level without its own objectives has its own copy.
         /// </summary>
-        private static readonly ObjectiveData[] DefaultObjectives =
+        private static ObjectiveData[] DefaultObjectives => new[]
         {
             new ObjectiveData
             {

@@ -35,14 +35,14 @@ namespace PelroNia.Rockcrash.Views.Notebook
         public static StatCollection GetBest(IStatCollection lhs, IStatCollection rhs)
         {
             // A zero time or step count in lhs counts as unset, so rhs wins; without this a first
-            // run would keep 0 as the best. BouldersPushed has no such guard, so a 0 in either
-            // stays.
+            // run would keep 0 as the best. Pushes follow the step count, as a run with 0 pushes
+            // may still be the best.
             return new StatCollection
             {
                 TimeTaken = lhs.TimeTaken == default ? rhs.TimeTaken : Mathf.Min(lhs.TimeTaken, rhs.TimeTaken),
                 GemsCollected = Math.Max(lhs.GemsCollected, rhs.GemsCollected),
                 MonstersKilled = Math.Max(lhs.MonstersKilled, rhs.MonstersKilled),
-                BouldersPushed = Math.Min(lhs.BouldersPushed, rhs.BouldersPushed),
+                BouldersPushed = lhs.StepsTaken == default ? rhs.BouldersPushed : Math.Min(lhs.BouldersPushed, rhs.BouldersPushed),
                 StepsTaken = lhs.StepsTaken == default ? rhs.StepsTaken : Math.Min(lhs.StepsTaken, rhs.StepsTaken)
             };
         }

@@ -89,6 +89,7 @@ namespace PelroNia.Rockcrash.Views.Victory
             Persistent.Save();
 
             var ld = GameData.Configuration.GetLevelData(levelData.WorldName, nextLevelName);
+            RockcrashAnalytics.LevelStarted(ld);
 
             // A new level starts at attempt 1 and may ask for feedback; a restart never does.
             TransitionToStateWithAdvert(new GameplayState(ld, 1, true));
