@@ -98,17 +98,17 @@ namespace Player
             Run(seconds - 2 * Engine.FrameTime);
         }
 
-        /// <summary>Clicks a button or toggle as a player's click does; false when it is not shown.</summary>
-        public bool Click(string path)
+        /// <summary>Clicks at the centre of a button or toggle on screen, through the event system as a
+        /// player's click does; null when clicked, else why not ("is not shown", "is covered").</summary>
+        public string Click(string path)
         {
             var target = Find(path);
-            if (!target.activeInHierarchy) return false;
-            Frame(() =>
-            {
-                EventSystem.current.SetSelectedGameObject(target);
-                target.GetComponent<IPointerClickHandler>()?.OnPointerClick(new PointerEventData(EventSystem.current));
-            });
-            return true;
+            if (!target.activeInHierarchy) return "is not shown";
+            var centre = ((RectTransform)target.transform).ScreenRect.center;
+            if (Handler<IPointerClickHandler>(UIHit(centre)) != target.GetComponent<IPointerClickHandler>()) return "is covered";
+            MouseDown(0, centre.x, centre.y);
+            MouseUp(0);
+            return null;
         }
 
         /// <summary>Sets a slider, toggle (on/off), text field or drop-down (option text) as a player does.</summary>
@@ -177,10 +177,10 @@ namespace Player
 
         private PointerEventData Pointer() => new PointerEventData(EventSystem.current) { position = Input.mousePosition };
 
-        private GameObject UIHit()
+        private GameObject UIHit(Vector2? at = null)
         {
             var results = new List<RaycastResult>();
-            EventSystem.current.RaycastAll(Pointer(), results);
+            EventSystem.current.RaycastAll(at == null ? Pointer() : new PointerEventData(EventSystem.current) { position = at.Value }, results);
             return results.Select(r => r.gameObject).FirstOrDefault();
         }
 

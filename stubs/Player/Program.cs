@@ -13,7 +13,7 @@ namespace Player
   wait S                 run S seconds
   press KEY [S]          press a key (W, A, S, D, R, F3, F9, F11, ...) and run S seconds (0.25)
   hold KEY | release KEY hold a key down until released
-  click PATH [S]         click a button or toggle by its path (spaces allowed), then run S seconds (1)
+  click PATH [S]         click a button or toggle at its centre (spaces allowed in PATH), then run S seconds (1)
   set PATH VALUE         set a slider (0..1), toggle (on/off), text field or drop-down (option)
   mouse down B X Y       press mouse button B (0 left, 1 right, 2 middle) at screen point X Y
   mouse move X Y         move the pointer (960x540 screen, from the bottom left)
@@ -64,7 +64,8 @@ World legend: . grass  # wall  ' ' empty  D/d door closed/open  b g r key doors 
                     var seconds = 1f;
                     var timed = w.Length > 2 && float.TryParse(w[w.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
                     var path = line.Substring(6, line.Length - 6 - (timed ? w[w.Length - 1].Length : 0)).Trim();
-                    if (!host.Click(path)) Console.WriteLine("  ? " + path + " is not shown");
+                    var refusal = host.Click(path);
+                    if (refusal != null) Console.WriteLine("  ? " + path + " " + refusal);
                     else host.Run(timed ? seconds : 1f);
                     break;
                 case "set":

@@ -128,6 +128,7 @@ namespace UnityEngine
         public Vector2 size => new Vector2(width, height);
         public Vector2 min => new Vector2(x, y);
         public Vector2 max => new Vector2(x + width, y + height);
+        public Vector2 center => new Vector2(x + width / 2, y + height / 2);
 
         public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
     }

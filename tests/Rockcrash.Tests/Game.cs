@@ -59,6 +59,8 @@ namespace Rockcrash.Tests
             if (boughtProduct != null) store.MarkBought(boughtProduct);
             UnityInterop.RegisterStore(store);
             GameData.Store.PurchasedWorlds.Clear();
+            // A level won from the editor is saved under the world "Editor"; it would count as completed.
+            GameData.Persistent.Worlds.RemoveAll(w => w.WorldName == "Editor");
             foreach (var root in Scene.RootObjects.Where(r => r.name == "Game" || r.name == "World" || r.name == "EditorWorld" || r.name == "Driver"))
             {
                 UnityEngine.Object.Destroy(root);
@@ -84,10 +86,11 @@ namespace Rockcrash.Tests
             }
         }
 
-        /// <summary>Clicks and lets the square transition end.</summary>
+        /// <summary>Clicks as a player does and lets the square transition end.</summary>
         public static void Click(string path, float seconds = 1.2f)
         {
-            Assert.True(Host.Click(path), path + " is not shown");
+            var refusal = Host.Click(path);
+            Assert.True(refusal == null, path + " " + refusal);
             Host.Run(seconds);
         }
 

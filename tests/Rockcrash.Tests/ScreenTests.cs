@@ -80,8 +80,10 @@ namespace Rockcrash.Tests
             Assert.True(Game.Shown("EditorView"));
 
             Game.Restart();
-            Assert.True(Game.Host.Click("SplashView/StartButton"));
+            Assert.Null(Game.Host.Click("SplashView/StartButton"));
             Assert.True(Game.Shown("SplashView"));
+            Game.Host.Run(0.05f);
+            Assert.Equal("is covered", Game.Host.Click("SplashView/CreditsButton"));
             Game.Host.Run(1.2f);
             Assert.True(Game.Shown("WorldSelectView"));
             Assert.False(Game.Shown("SplashView"));
@@ -222,13 +224,19 @@ namespace Rockcrash.Tests
 
             Game.Click("GameplayView/OptionsButton");
             Assert.True(Game.Shown("OptionsView"));
+            Assert.Equal("is covered", Game.Host.Click("GameplayView/PauseButton"));
             Game.Click("OptionsView/Panel/BackButton");
 
             Game.Click("GameplayView/PauseButton");
+            Assert.Equal("is covered", Game.Host.Click("GameplayView/PauseButton"));
+            Game.Host.MouseDown(0, 60, 510);
+            Game.Host.MouseUp(0);
             Game.Click("MultiView/Panel/LevelSelectButton");
             Assert.True(Game.Saw("analytics: LevelAbandonded WorldName=Easy, LevelName=Level 1, Attempt=2"));
             Assert.True(Game.Shown("LevelSelectView"));
             Assert.False(Game.Shown("GameplayView"));
+            Assert.False(Game.Shown("MultiView"));
+            Assert.Empty(Game.Board());
         }
 
         [Fact]

@@ -97,7 +97,7 @@ namespace Rockcrash.Tests
         {
             Game.Restart();
             Build("Driver\nDriver/Drop Dropdown options=A|B|C value=1\nDriver/Image Image\nDriver/Slider Slider\nDriver/Input InputField\n" +
-                  "Driver/Toggle Toggle\nDriver/Toggle/Label Text \"Sound\"\nDriver/Button Button,Image\nDriver/Button/Label Text \"Go\"");
+                  "Driver/Toggle Toggle\nDriver/Toggle/Label Text \"Sound\"\nDriver/Button Button,Image size=100,40\nDriver/Button/Label Text \"Go\"");
             var drop = new UnityDropDown("Driver/Drop");
             var options = new List<string>();
             drop.OnOptionChanged += (o, e) => options.Add(e.Text);
