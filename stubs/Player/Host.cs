@@ -105,7 +105,7 @@ namespace Player
             var target = Find(path);
             if (!target.activeInHierarchy) return "is not shown";
             var centre = ((RectTransform)target.transform).ScreenRect.center;
-            if (Handler<IPointerClickHandler>(UIHit(centre)) != target.GetComponent<IPointerClickHandler>()) return "is covered";
+            if (Handler<IPointerClickHandler>(UIHit(centre)) != (Component)target.GetComponent<IPointerClickHandler>()) return "is covered";
             MouseDown(0, centre.x, centre.y);
             MouseUp(0);
             return null;
