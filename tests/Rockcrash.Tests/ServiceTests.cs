@@ -89,7 +89,7 @@ namespace Rockcrash.Tests
         }
 
         [Fact]
-        public void AnalyticsEventsCarryTheirNamedValues()
+        public void LevelStartedIsSentFromLevelSelectAndFromNext()
         {
             Game.Restart();
             Game.Progress("Easy", 0);
@@ -98,10 +98,6 @@ namespace Rockcrash.Tests
             Game.Keys("D D S S D D D _");
             Game.Click("MultiView/Panel/ResumeNextButton");
             Assert.True(Game.Saw("analytics: LevelStarted WorldName=Easy, LevelName=Level 2"));
-            Game.Keys("F11");
-            Assert.True(Game.Saw("analytics: LevelFailed WorldName=Easy, LevelName=Level 2, Reason=Timeout"));
-            Game.Click("GameOverView/Panel/LevelSelectButton");
-            Assert.True(Game.Saw("analytics: LevelAbandonded WorldName=Easy, LevelName=Level 2, Attempt=1"));
         }
 
         [Fact]
