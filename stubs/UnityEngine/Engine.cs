@@ -344,16 +344,20 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Reads a local file at once.</summary>
-    public class WWW
+    /// <summary>Reads a local file at once; a failed read sets error and leaves bytes empty, as Unity's does.</summary>
+    public class WWW : IDisposable
     {
         public WWW(string url)
         {
-            bytes = File.ReadAllBytes(url.StartsWith("file://") ? url.Substring(7) : url);
+            try { bytes = File.ReadAllBytes(url.StartsWith("file://") ? url.Substring(7) : url); }
+            catch (IOException e) { error = e.Message; bytes = new byte[0]; }
         }
 
         public bool isDone => true;
         public byte[] bytes { get; }
+        public string error { get; }
+
+        public void Dispose() { }
     }
 }
 

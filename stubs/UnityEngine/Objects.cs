@@ -42,6 +42,9 @@ namespace UnityEngine
             Engine.QueueDestroy(obj);
         }
 
+        /// <summary>The host runs one scene and loads no other, so every object already lasts.</summary>
+        public static void DontDestroyOnLoad(Object target) { }
+
         public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, false);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using PelroNia.Chemystery.Prototyping.V1;
 using PelroNia.Common.Data.Grid;
 using PelroNia.Common.Timeline;
@@ -54,6 +55,8 @@ namespace Rockcrash.Tests
             TimelineBuilder.Create()
                 .WithCoeff(0.5f, c => log.Add("coeff " + (c >= 1f ? "end" : "part")))
                 .Wait(0.25f)
+                .WithDelegate(null, () => { log.Add("delegate"); return TimelineElementState.Finished; })
+                .WithCoeff(0f, c => log.Add("zero " + c))
                 .Do(() => log.Add("done"))
                 .Play();
 
@@ -62,8 +65,7 @@ namespace Rockcrash.Tests
             Assert.DoesNotContain("coeff end", log);
 
             Game.Host.Run(0.6f);
-            Assert.Equal("done", log[log.Count - 1]);
-            Assert.Equal("coeff end", log[log.Count - 2]);
+            Assert.Equal(new[] { "coeff end", "delegate", "zero 1", "done" }, log.Skip(log.Count - 4));
             Assert.Single(log, "done");
         }
 

@@ -137,6 +137,13 @@ namespace Rockcrash.Tests
         public void ShareCopiesTheImageHandsItOnAndRecordsIt()
         {
             Game.Restart();
+            var image = Path.Combine(Application.streamingAssetsPath, "share.jpg");
+            File.Move(image, image + ".away");
+            try { Game.Click("SplashView/ShareButton"); }
+            finally { File.Move(image + ".away", image); }
+            Assert.False(Game.Saw("share:"));
+            Assert.False(GameData.Persistent.Progress.HasShared);
+
             Game.Click("SplashView/ShareButton");
             var path = Path.Combine(Application.persistentDataPath, "share.jpg");
             Assert.True(Game.Saw($"share: \"Get Rockcrash now!\" \"https://www.studio.example/rockcrash?source=share\" {path}"));

@@ -57,9 +57,8 @@ namespace PelroNia.Rockcrash.Proto
 				if (useTravelImage)
 				{
 					var delta = endPos - startPos;
-					// Rotation is set here while the timeline is being built, not as it plays, so
-					// the marker faces only along the last segment throughout.
-					Rotation = Quaternion.FromToRotation(new Vector3(0, 1, 0), delta);
+					// Turned as the timeline reaches each segment, so the marker faces along it.
+					timeline.Do(() => Rotation = Quaternion.FromToRotation(new Vector3(0, 1, 0), delta));
 				}
 
 				timeline.WithDelegate(

@@ -48,6 +48,9 @@ namespace PelroNia.Chemystery.System
 
         private void HandleDestroy()
         {
+            // Children still waiting to join are destroyed too.
+            childSystems.AddRange(addedSystems);
+            addedSystems.Clear();
             foreach (var child in childSystems)
             {
                 child.Destroy();

@@ -19,9 +19,8 @@ namespace PelroNia.Common.Timeline
         public override TimelineElementState Update()
         {
             // Example: duration 2, 0.5 s after start gives 0.25; the clamp keeps late frames at 1.
-            // A zero duration yields 0/0 at the first frame, and the clamp result for that case is
-            // not defined here.
-            var coeff = Mathf.Clamp((Time.time - StartTime) / Duration, 0.0f, 1.0f);
+            // A zero duration reports 1 at once rather than 0/0.
+            var coeff = Duration > 0 ? Mathf.Clamp((Time.time - StartTime) / Duration, 0.0f, 1.0f) : 1.0f;
                 updateCoeff?.Invoke(coeff);
             return base.Update();
         }

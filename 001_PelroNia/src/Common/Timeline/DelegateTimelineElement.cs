@@ -12,9 +12,8 @@ namespace PelroNia.Common.Timeline
 
         public DelegateTimelineElement(Func<TimelineElementState> onStart, Func<TimelineElementState> onUpdate)
         {
-            // A null onStart returns Ready, so Process skips Update that frame and calls onStart
-            // again next frame.
-            this.onStart = onStart ?? (() => TimelineElementState.Ready);
+            // A null onStart starts at once, so onUpdate runs in the same Process call.
+            this.onStart = onStart ?? (() => TimelineElementState.Running);
             // A null onUpdate finishes on the first update.
             this.onUpdate = onUpdate ?? (() => TimelineElementState.Finished);
         }

@@ -17,6 +17,8 @@ namespace PelroNia.Common.Timeline
         static GlobalTimeline()
         {
             var gameObject = new GameObject("TimelineManager");
+            // Kept across scene loads, since this constructor never runs again.
+            GameObject.DontDestroyOnLoad(gameObject);
             var statRender = gameObject.AddComponent<UpdateDelegate>();
             statRender.OnUpdate = Update;
         }

@@ -24,6 +24,7 @@ namespace PelroNia.Rockcrash.Prototype
             bgmMixerGroup = audioMixer.FindMatchingGroups("BGM")[0];
 
             globalAudioSource = new GameObject("AudioManager");
+            GameObject.DontDestroyOnLoad(globalAudioSource);
             bgmAudioSource = AttachBGMSource(globalAudioSource);
             sfxAudioSource = AttachSFXSource(globalAudioSource);
         }
@@ -80,6 +81,7 @@ namespace PelroNia.Rockcrash.Prototype
             if (clip == null)
             {
                 UnityEngine.Debug.Log("Could not find SFX audio clip: " + clipName);
+                return;
             }
 
             // Effects overlap rather than cutting each other off.

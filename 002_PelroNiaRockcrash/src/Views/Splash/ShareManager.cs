@@ -32,12 +32,15 @@ namespace PelroNia.Rockcrash.Views.Splash
                 // file is read through WWW rather than File.
                 string streamingAssetsNamePath = Path.Combine(Application.streamingAssetsPath, assetName);
 
-                WWW reader = new WWW(streamingAssetsNamePath);
+                using WWW reader = new WWW(streamingAssetsNamePath);
 
                 // Busy-waits on the main thread until the read finishes, blocking the frame.
                 while (!reader.isDone)
                 {
                 }
+
+                // A failed read leaves no image to share; it ends in the catch below.
+                if (!string.IsNullOrEmpty(reader.error)) throw new IOException(reader.error);
 
                 File.WriteAllBytes(persistentNamePath, reader.bytes);
 
