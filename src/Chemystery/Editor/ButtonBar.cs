@@ -14,19 +14,19 @@ namespace PelroNia.Chemystery.Editor
         public static GameObject Create(string parentName, string prefabName, IEnumerable<(string text, Action action)> buttonDetails)
         {
             var prefab = ResourceFactory.Load<GameObject>(prefabName);
-            var found = UnityEngine.Object.Instantiate(prefab);
-            var rectTransform = found.GetComponent<RectTransform>();
+            var buttonBar = UnityEngine.Object.Instantiate(prefab);
+            var rectTransform = buttonBar.GetComponent<RectTransform>();
             var parent = GameObjectExtensions.Find(parentName);
             // false keeps the prefab's local layout under the new parent.
             rectTransform.SetParent(parent.transform, false);
 
-            var buttonPrefab = found.FindChild("Button");
+            var buttonPrefab = buttonBar.FindChild("Button");
             // Running top offset: a 5 margin, then each button's height plus a 5 gap. Three
             // 30-high buttons sit at -5, -40 and -75, and the bar becomes 110 high.
             var y = 5f;
             foreach (var (text, action) in buttonDetails)
             {
-                var button = UnityEngine.Object.Instantiate(buttonPrefab, found.transform, false);
+                var button = UnityEngine.Object.Instantiate(buttonPrefab, buttonBar.transform, false);
                 button.name = text + " Button";
                 var control = button.FindChild("Text").GetComponent<Text>();
                 control.text = text;
@@ -43,7 +43,7 @@ namespace PelroNia.Chemystery.Editor
             // the end of the frame.
             UnityEngine.Object.Destroy(buttonPrefab);
 
-            return found;
+            return buttonBar;
         }
     }
 }

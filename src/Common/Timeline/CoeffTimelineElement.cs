@@ -21,7 +21,7 @@ namespace PelroNia.Common.Timeline
             // Example: duration 2, 0.5 s after start gives 0.25; the clamp keeps late frames at 1.
             // A zero duration reports 1 at once rather than 0/0.
             var coeff = Duration > 0 ? Mathf.Clamp((Time.time - StartTime) / Duration, 0.0f, 1.0f) : 1.0f;
-                updateCoeff?.Invoke(coeff);
+            updateCoeff?.Invoke(coeff);
             return base.Update();
         }
     }

@@ -19,8 +19,8 @@ namespace PelroNia.Common.Timeline
             var gameObject = new GameObject("TimelineManager");
             // Kept across scene loads, since this constructor never runs again.
             GameObject.DontDestroyOnLoad(gameObject);
-            var statRender = gameObject.AddComponent<UpdateDelegate>();
-            statRender.OnUpdate = Update;
+            var updateDelegate = gameObject.AddComponent<UpdateDelegate>();
+            updateDelegate.OnUpdate = Update;
         }
 
         public static void Play(ITimelineElement element)

@@ -11,7 +11,7 @@ namespace PelroNia.Common.UI
         /// </summary>
         public TextEventArgs(string text)
         {
-	        Text = text;
-		}
-	}
+            Text = text;
+        }
+    }
 }

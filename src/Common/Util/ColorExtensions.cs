@@ -12,10 +12,10 @@ namespace PelroNia.Common.Util
         /// </summary>
         public static Color Interpolate(Color lhs, Color rhs, float f)
         {
-            return new Color(Float(lhs.r, rhs.r, f), Float(lhs.g, rhs.g, f), Float(lhs.b, rhs.b, f), Float(lhs.a, rhs.a, f));
+            return new Color(Interpolate(lhs.r, rhs.r, f), Interpolate(lhs.g, rhs.g, f), Interpolate(lhs.b, rhs.b, f), Interpolate(lhs.a, rhs.a, f));
         }
 
-        private static float Float(float lhs, float rhs, float f)
+        private static float Interpolate(float lhs, float rhs, float f)
         {
             return lhs + ((rhs - lhs) * f);
         }
