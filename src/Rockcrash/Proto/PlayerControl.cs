@@ -79,7 +79,7 @@ namespace PelroNia.Rockcrash.Proto
 			timeline.Play();
 		}
 
-		private Func<TimelineElementState> MovePlayer(Vector2 startPos, Vector2 endPos, float st, float d)
+		private Func<TimelineElementState> MovePlayer(Vector2 startPos, Vector2 endPos, float startTime, float duration)
 		{
 			var delta = endPos - startPos;
 
@@ -87,7 +87,7 @@ namespace PelroNia.Rockcrash.Proto
 			{
 				// Normalised progress for this segment; it is clamped for the position but left
 				// raw so the element completes once it reaches 1.
-				var elapsed = (Time.time - st) / d;
+				var elapsed = (Time.time - startTime) / duration;
 				var t = Mathf.Clamp(elapsed, 0, 1);
 
 				Position = startPos + Offset + t * delta;

@@ -54,7 +54,7 @@ namespace PelroNia.Rockcrash.Data.Actors
             set;
         }
         
-        protected bool IsDroping
+        protected bool IsDropping
         {
             get;
             set;
@@ -155,18 +155,18 @@ namespace PelroNia.Rockcrash.Data.Actors
         /// </summary>
         protected Cell GetNeighbour( Cell origin, Direction direction )
         {
-            var neighbourCoordindate = origin.Coordinate + CoordinateOffset.For( direction );
-            return World.Grid[neighbourCoordindate];
+            var neighbourCoordinate = origin.Coordinate + CoordinateOffset.For( direction );
+            return World.Grid[neighbourCoordinate];
         }
 
         protected bool TryGetNeighbour( Cell origin, Direction direction, out Cell neighbour )
         {
             neighbour = null;
 
-            var neighbourCoordindate = origin.Coordinate + CoordinateOffset.For( direction );
-            if ( !World.Grid.InBounds( neighbourCoordindate ) ) return false;
+            var neighbourCoordinate = origin.Coordinate + CoordinateOffset.For( direction );
+            if ( !World.Grid.InBounds( neighbourCoordinate ) ) return false;
 
-            neighbour = World.Grid[neighbourCoordindate];
+            neighbour = World.Grid[neighbourCoordinate];
             return true;
         }
 
@@ -193,7 +193,7 @@ namespace PelroNia.Rockcrash.Data.Actors
         /// </summary>
         private void Drop()
         {
-            IsDroping = true;
+            IsDropping = true;
             Segment = SegmentBuilder.Begin()
                 .Add( ActorEffects.SpinAndShrink( this, 0.4f, 0f, 1f, 0.5f ) )
                 .Do( OnDropped )

@@ -159,9 +159,8 @@ namespace PelroNia.Rockcrash.Data.Actors
             var otherActor = fallNeighbour.Actor;
 
             var otherActorIsCreature = otherActor is Creature;
-            var weAreMovingFast = hasMomentum;
 
-            return weAreMovingFast && otherActorIsCreature;
+            return hasMomentum && otherActorIsCreature;
         }
 
         /// <summary>

@@ -77,9 +77,9 @@ namespace PelroNia.Rockcrash.Data.Actors
             {
                 // The player only follows if the push succeeds, so a blocked pushable stops the
                 // move with no step counted.
-                case PushableActor pusher:
+                case PushableActor pushable:
                     
-                    var pushed = pusher.TryPush(direction, MoveDuration);
+                    var pushed = pushable.TryPush(direction, MoveDuration);
                     if (pushed)
                     {
                         World.Stats.BouldersPushed += 1;

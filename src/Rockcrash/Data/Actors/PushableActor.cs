@@ -16,7 +16,7 @@ namespace PelroNia.Rockcrash.Data.Actors
         /// </summary>
         public bool TryPush( Direction direction, float duration )
         {
-            if ( IsDroping || IsMoving ) return false;
+            if ( IsDropping || IsMoving ) return false;
             if ( direction != Direction.East && direction != Direction.West ) return false;
 
             if ( !TryGetNeighbour( Cell, direction, out var destinationCell ) ) return false;

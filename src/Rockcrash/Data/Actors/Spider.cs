@@ -8,7 +8,7 @@ namespace PelroNia.Rockcrash.Data.Actors
         private const float NorthMoveDuration = 0.4f;
         private const float SouthMoveDuration = 0.2f;
 
-        public Spider( World world, Cell cell ) : base( ActorType.Spider, world, cell, 0.2f )
+        public Spider( World world, Cell cell ) : base( ActorType.Spider, world, cell, SouthMoveDuration )
         {
         }
 

@@ -28,24 +28,24 @@ namespace PelroNia.Rockcrash.Data.Actors
 
             // On a zero offset the direction defaults to West or North, but the absX/absY check
             // stops a move on that axis.
-            var animationDirectionX = toPlayer.X <= 0 ? Direction.West : Direction.East;
-            var canMoveX = absX != 0 && CanEnter( GetNeighbour( Cell, animationDirectionX ) );
+            var directionX = toPlayer.X <= 0 ? Direction.West : Direction.East;
+            var canMoveX = absX != 0 && CanEnter( GetNeighbour( Cell, directionX ) );
 
-            var animationDirectionY = toPlayer.Y <= 0 ? Direction.North : Direction.South;
-            var canMoveY = absY != 0 && CanEnter( GetNeighbour( Cell, animationDirectionY ) );
+            var directionY = toPlayer.Y <= 0 ? Direction.North : Direction.South;
+            var canMoveY = absY != 0 && CanEnter( GetNeighbour( Cell, directionY ) );
 
             // Ties go to X: an offset of (3, -3) tries West before North.
             var xScoreHigher = absX >= absY;
             
             if( xScoreHigher )
             {
-                if ( canMoveX ) return animationDirectionX;
-                if ( canMoveY ) return animationDirectionY;
+                if ( canMoveX ) return directionX;
+                if ( canMoveY ) return directionY;
                 return Direction.None;
             }
 
-            if ( canMoveY ) return animationDirectionY;
-            if ( canMoveX ) return animationDirectionX;
+            if ( canMoveY ) return directionY;
+            if ( canMoveX ) return directionX;
             return Direction.None;
         }
     }

@@ -44,10 +44,10 @@ namespace PelroNia.Rockcrash.Proto.Notifications
 
 				// This is the mean gap between sessions. For example, 4 sessions spread over 6
 				// days give 2 days each, so the reminder is set 3 days ahead.
-				var totalSeconds = (lastSession - firstSession).TotalSeconds / (sessions.Count - 1);
-				var daysInSeconds = totalSeconds / (60 * 60 * 24);
+				var meanGapSeconds = (lastSession - firstSession).TotalSeconds / (sessions.Count - 1);
+				var meanGapDays = meanGapSeconds / (60 * 60 * 24);
 
-				resultDay = (int)daysInSeconds + 1;
+				resultDay = (int)meanGapDays + 1;
 			}
 
 			UnityInterop.Notifications.ScheduleNotification(

@@ -29,10 +29,10 @@ namespace PelroNia.Rockcrash.Proto.Social
 			achievementData = new List<AchievementData>(LoadAchievementData());
 			achievementChecks = new List<IAchievementCheck>(CreatePendingAchievementChecks());
 
-            if (!UnityInterop.Social.Authenticated)
-            {
-            	UnityInterop.Social.Authenticate(b => { });
-            }
+			if (!UnityInterop.Social.Authenticated)
+			{
+				UnityInterop.Social.Authenticate(b => { });
+			}
 		}
 
 		/// <summary>
@@ -182,8 +182,8 @@ namespace PelroNia.Rockcrash.Proto.Social
 			var gemsRequired = int.Parse(checkData);
 			return new DelegateAchievementCheck(id, () =>
 			{
-				var player = GameData.Persistent.Progress;
-				return player.GemsCollected >= gemsRequired;
+				var progress = GameData.Persistent.Progress;
+				return progress.GemsCollected >= gemsRequired;
 			});
 		}
 
@@ -192,8 +192,8 @@ namespace PelroNia.Rockcrash.Proto.Social
 			var bouldersPushed = int.Parse(checkData);
 			return new DelegateAchievementCheck(id, () =>
 			{
-				var player = GameData.Persistent.Progress;
-				return player.BouldersPushed >= bouldersPushed;
+				var progress = GameData.Persistent.Progress;
+				return progress.BouldersPushed >= bouldersPushed;
 			});
 		}
 
@@ -202,8 +202,8 @@ namespace PelroNia.Rockcrash.Proto.Social
 			var monstersKilled = int.Parse(checkData);
 			return new DelegateAchievementCheck(id, () =>
 			{
-				var player = GameData.Persistent.Progress;
-				return player.MonstersKilled >= monstersKilled;
+				var progress = GameData.Persistent.Progress;
+				return progress.MonstersKilled >= monstersKilled;
 			});
 		}
 
@@ -212,8 +212,8 @@ namespace PelroNia.Rockcrash.Proto.Social
 			var starsCollected = int.Parse(checkData);
 			return new DelegateAchievementCheck(id, () =>
 			{
-				var player = GameData.Persistent.Progress;
-				return player.StarsCollected >= starsCollected;
+				var progress = GameData.Persistent.Progress;
+				return progress.StarsCollected >= starsCollected;
 			});
 		}
 
@@ -277,8 +277,8 @@ namespace PelroNia.Rockcrash.Proto.Social
 			var totalLevels = int.Parse(checkData);
 			return new DelegateAchievementCheck(id, () =>
 			{
-				var player = GameData.Persistent.Progress;
-				return player.DeathlessLevels.Count >= totalLevels;
+				var progress = GameData.Persistent.Progress;
+				return progress.DeathlessLevels.Count >= totalLevels;
 			});
 		}
 
@@ -290,8 +290,8 @@ namespace PelroNia.Rockcrash.Proto.Social
 			var maxTimeRemaining = int.Parse(checkData);
 			return new DelegateAchievementCheck(id, () =>
 			{
-				var player = GameData.Persistent.Progress;
-				return player.LastTimeRemaining <= maxTimeRemaining;
+				var progress = GameData.Persistent.Progress;
+				return progress.LastTimeRemaining <= maxTimeRemaining;
 			});
 		}
 
@@ -300,11 +300,11 @@ namespace PelroNia.Rockcrash.Proto.Social
 		/// </summary>
 		private static IAchievementCheck CollectKeysCheck(int id, string checkData)
 		{
-			var keyColorsRequried = int.Parse(checkData);
+			var keyColorsRequired = int.Parse(checkData);
 			return new DelegateAchievementCheck(id, () =>
 			{
-				var player = GameData.Persistent.Progress;
-				return player.ColorsOfCollectedKeys.Count >= keyColorsRequried;
+				var progress = GameData.Persistent.Progress;
+				return progress.ColorsOfCollectedKeys.Count >= keyColorsRequired;
 			});
 		}
 
@@ -318,8 +318,8 @@ namespace PelroNia.Rockcrash.Proto.Social
 			int collectiblesRequired = int.Parse(checkData);
 			return new DelegateAchievementCheck(id, () =>
 			{
-				var player = GameData.Persistent.Progress;
-				return player.CollectableItemsCollected.Count >= collectiblesRequired;
+				var progress = GameData.Persistent.Progress;
+				return progress.CollectableItemsCollected.Count >= collectiblesRequired;
 			});
 		}
 

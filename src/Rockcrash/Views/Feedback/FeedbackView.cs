@@ -17,9 +17,9 @@ namespace PelroNia.Rockcrash.Views.Feedback
                                       ViewModel?.NoThanks();
                                   };
 
-            // The control path and variable name must stay in step with the UI prefab layout.
-            UnityButton mabyeLaterButton = this.GetControl<UnityButton>("Panel/MaybeLaterButton");
-            mabyeLaterButton.OnPress += (o, e) =>
+            // The control path must stay in step with the UI layout.
+            UnityButton maybeLaterButton = this.GetControl<UnityButton>("Panel/MaybeLaterButton");
+            maybeLaterButton.OnPress += (o, e) =>
                                         {
                                             ViewModel?.MaybeLater();
                                         };
