@@ -45,8 +45,8 @@ namespace PelroNia.Rockcrash.Monetization
 			if (completedEnoughLevels)
 				return true;
 
-			var levels = GameData.Persistent.Worlds.SelectMany(w => w.Levels).Where(l => l.Complete).Count();
-			completedEnoughLevels = levels > 5;
+			var completedLevels = GameData.Persistent.Worlds.SelectMany(w => w.Levels).Where(l => l.Complete).Count();
+			completedEnoughLevels = completedLevels > 5;
 
 			return completedEnoughLevels;
 		}

@@ -71,10 +71,8 @@ namespace PelroNia.Rockcrash.Views.Editor
             for (int i = 0; i < ObjectiveCount; i++)
             {
                 ObjectiveData od = ViewModel.LevelData.Objectives[i];
-                string t = od.Type.ToString();
-                string v = od.Target.ToString();
-                objectiveType[i].Text   = t;
-                objectiveTarget[i].Text = v;
+                objectiveType[i].Text   = od.Type.ToString();
+                objectiveTarget[i].Text = od.Target.ToString();
             }
         }
 
@@ -186,9 +184,9 @@ namespace PelroNia.Rockcrash.Views.Editor
             for (int i = 0; i < ObjectiveCount; i++)
             {
                 // The loop index is copied so each handler keeps its own row number.
-                int x = i;
-                objectiveType[i].OnOptionChanged += (o, e) => UpdateObjective(x);
-                objectiveTarget[i].OnTextChanged += (o, e) => UpdateObjective(x);
+                int row = i;
+                objectiveType[i].OnOptionChanged += (o, e) => UpdateObjective(row);
+                objectiveTarget[i].OnTextChanged += (o, e) => UpdateObjective(row);
             }
         }
 
@@ -212,9 +210,9 @@ namespace PelroNia.Rockcrash.Views.Editor
         
         private void ShowLoadDialog()
         {
-            LoadDialog saveDialog = ViewSource.GetSharedView<LoadDialog>();
-            saveDialog.ViewModel = ViewModel;
-            saveDialog.Visible = true;
+            LoadDialog loadDialog = ViewSource.GetSharedView<LoadDialog>();
+            loadDialog.ViewModel = ViewModel;
+            loadDialog.Visible = true;
         }
     }
 

@@ -87,9 +87,9 @@ namespace PelroNia.Rockcrash.Views.Level
 
             pages.Clear();
 
-            foreach (var rect in levelButtons)
+            foreach (var levelButton in levelButtons)
             {
-                rect.Destroy();
+                levelButton.Destroy();
             }
 
             levelButtons.Clear();
@@ -100,7 +100,7 @@ namespace PelroNia.Rockcrash.Views.Level
             var levelCount = ViewModel.Levels.Count;
             var pageSize = rows * cols;
             // Rounded up so a partial last page is still made: 10 levels at 4x2 give 2 pages.
-            var pageCount = (int) Math.Ceiling((float) levelCount / (float) pageSize);
+            var pageCount = (int) Math.Ceiling((float) levelCount / pageSize);
             var levelIndex = 0;
             for (var pageIndex = 0; pageIndex < pageCount; ++pageIndex)
             {
@@ -122,7 +122,7 @@ namespace PelroNia.Rockcrash.Views.Level
 
                         var levelButton = InstantiateLevelButton(levelInfo);
                         levelButton.SetParent(page, false);
-                        levelButton .Position = new Vector2(levelButtonSize.x * col, -levelButtonSize.y * row) +
+                        levelButton.Position = new Vector2(levelButtonSize.x * col, -levelButtonSize.y * row) +
                                                 topLeftOffset;
                         // Captures this iteration's levelInfo, so each button selects its own
                         // level.

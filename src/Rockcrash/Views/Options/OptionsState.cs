@@ -29,7 +29,7 @@ namespace PelroNia.Rockcrash.Views.Options
             {
                 return GameData.Persistent.UseLargeDPad;
             }
-            set { this.SetUseLargeDPAD(value); }
+            set { this.SetUseLargeDPad(value); }
         }
 
         public bool UseLeftHandedControls
@@ -77,7 +77,7 @@ namespace PelroNia.Rockcrash.Views.Options
             AudioManager.SetSFXVolumeScale(value);
         }
 
-        private void SetUseLargeDPAD(bool value)
+        private void SetUseLargeDPad(bool value)
         {
             GameData.Persistent.UseLargeDPad = value;
             GameData.Persistent.Save();

@@ -52,9 +52,9 @@ namespace PelroNia.Rockcrash.Views.Transition
 
         private void UpdateControllers(float coeff)
         {
-            foreach (var stripController in controllers)
+            foreach (var controller in controllers)
             {
-                stripController.Update(coeff);
+                controller.Update(coeff);
             }
         }
 

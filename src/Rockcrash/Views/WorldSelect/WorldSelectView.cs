@@ -14,15 +14,15 @@ namespace PelroNia.Rockcrash.Views.WorldSelect
     {
         private readonly int rows;
         private readonly int cols;
-        private readonly Vector2 levelButtonSize;
+        private readonly Vector2 worldButtonSize;
         private readonly Vector2 topLeftOffset;
         private readonly UnityControl panel;
         private readonly UnityButton prevButton;
         private readonly UnityButton nextButton;
         private readonly List<UnityControl> pages = new List<UnityControl>();
-        private readonly List<WorldButton> levelButtons = new List<WorldButton>();
+        private readonly List<WorldButton> worldButtons = new List<WorldButton>();
         private readonly GameObject pagePrefab;
-        private readonly GameObject levelButtonPrefab;
+        private readonly GameObject worldButtonPrefab;
         private int currentPageNumber = 0;
         
         public WorldSelectView() : base("UI/Views/WorldSelectView")
@@ -42,19 +42,19 @@ namespace PelroNia.Rockcrash.Views.WorldSelect
             var pageSize = pageRect.rect.size;
             pagePrefab.SetActive(false);
             
-            levelButtonPrefab = GameObject.FindChild("Panel/Page/WorldButton");
-            var levelButtonRect = levelButtonPrefab.GetComponent<RectTransform>();
-            levelButtonSize = levelButtonRect.rect.size;
-            levelButtonPrefab.SetActive(false);
+            worldButtonPrefab = GameObject.FindChild("Panel/Page/WorldButton");
+            var worldButtonRect = worldButtonPrefab.GetComponent<RectTransform>();
+            worldButtonSize = worldButtonRect.rect.size;
+            worldButtonPrefab.SetActive(false);
 
             // For example a 1000 by 600 page with 300 by 200 buttons gives 3 rows and 3 columns.
-            rows = (int)System.Math.Floor(pageSize.y / levelButtonSize.y);
-            cols = (int)System.Math.Floor(pageSize.x / levelButtonSize.x);
+            rows = (int)System.Math.Floor(pageSize.y / worldButtonSize.y);
+            cols = (int)System.Math.Floor(pageSize.x / worldButtonSize.x);
 
             // Leftover space is split evenly on both sides to centre the grid; y is negative
             // because rows go downward.
-            var xMargin = pageSize.x - (cols * levelButtonSize.x);
-            var yMargin = pageSize.y - (rows * levelButtonSize.y);
+            var xMargin = pageSize.x - (cols * worldButtonSize.x);
+            var yMargin = pageSize.y - (rows * worldButtonSize.y);
             topLeftOffset = new Vector2(xMargin / 2, -yMargin / 2);
         }
         
@@ -77,12 +77,12 @@ namespace PelroNia.Rockcrash.Views.WorldSelect
             
             pages.Clear();
 
-            foreach (var worldButton in levelButtons)
+            foreach (var worldButton in worldButtons)
             {
                 worldButton.Destroy();
             }
             
-            levelButtons.Clear();
+            worldButtons.Clear();
         }
 
         private void CreatePagesAndButtons()
@@ -111,14 +111,14 @@ namespace PelroNia.Rockcrash.Views.WorldSelect
                             break;
                         }
                         
-                        var levelInfo = ViewModel.Worlds[worldIndex];
-                        var button = CreateLevelButton(levelInfo);
+                        var worldInfo = ViewModel.Worlds[worldIndex];
+                        var button = CreateWorldButton(worldInfo);
                         button.SetParent(page, false);
                         
-                        button.Position = new Vector2(levelButtonSize.x * col, -levelButtonSize.y * row) + topLeftOffset;
-                        // levelInfo is declared inside the loop, so each handler captures its own
+                        button.Position = new Vector2(worldButtonSize.x * col, -worldButtonSize.y * row) + topLeftOffset;
+                        // worldInfo is declared inside the loop, so each handler captures its own
                         // world.
-                        button.OnPress += (o, e) => ViewModel.SelectWorld(levelInfo.Name);
+                        button.OnPress += (o, e) => ViewModel.SelectWorld(worldInfo.Name);
                         button.Visible = true;
                         
                         ++worldIndex;
@@ -149,9 +149,9 @@ namespace PelroNia.Rockcrash.Views.WorldSelect
             return new UnityControl(clone);
         }
         
-        private WorldButton CreateLevelButton(WorldInfo worldInfo)
+        private WorldButton CreateWorldButton(WorldInfo worldInfo)
         {
-            var clone = UnityEngine.Object.Instantiate(levelButtonPrefab);
+            var clone = UnityEngine.Object.Instantiate(worldButtonPrefab);
             return new WorldButton(clone, worldInfo);
         }
 
