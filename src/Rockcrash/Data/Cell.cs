@@ -42,8 +42,7 @@ namespace PelroNia.Rockcrash.Data
         {
             cellType = value;
             // Throws KeyNotFoundException if the type has no entry in StaticData.
-            CellInfo i = GameData.Static.CellInfoByType[cellType];
-            SpriteName = i.SpriteName;
+            SpriteName = GameData.Static.CellInfoByType[cellType].SpriteName;
         }
 
         private void SetActor(Actor value)

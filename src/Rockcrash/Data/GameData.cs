@@ -42,8 +42,7 @@ namespace PelroNia.Rockcrash.Data
             ConfigurationData.LevelConfiguration lc = Configuration.Worlds.First(w => w.WorldName == worldName).Levels.First(l => l.LevelName == levelName);
             // Unlike ConfigurationData.GetLevelData, this leaves WorldName and LevelName on the
             // result unset.
-            LevelData ld = Json.LoadJsonResource<LevelData>(lc.LevelDataPath);
-            return ld;
+            return Json.LoadJsonResource<LevelData>(lc.LevelDataPath);
         }
 
         public static (ConfigurationData.WorldConfiguration, PersistentData.WorldProgress) GetWorldData(string worldName)

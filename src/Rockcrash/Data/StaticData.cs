@@ -124,8 +124,7 @@ namespace PelroNia.Rockcrash.Data
         }
         private void AddObjectiveInfo(ObjectiveType type, string formatString)
         {
-            ObjectiveInfo objectiveInfo = new ObjectiveInfo(type, formatString);
-            objectiveInfoByType[type] = objectiveInfo;
+            objectiveInfoByType[type] = new ObjectiveInfo(type, formatString);
         }
     }
 }

@@ -341,8 +341,7 @@ namespace PelroNia.Rockcrash.Views.Editor
         private Coordinate GetCoordinate()
         {
             Vector3 worldPosition = cameraController.Camera.ScreenToWorldPoint(SpecialInput.MousePosition);
-            Coordinate coordinate = grid.Info.WorldPointToGridCoordinate(worldPosition);
-            return coordinate;
+            return grid.Info.WorldPointToGridCoordinate(worldPosition);
         }
 
         private void RaisePropertyChanged([CallerMemberName] string propertyName = null)

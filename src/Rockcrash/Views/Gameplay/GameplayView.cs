@@ -156,7 +156,7 @@ namespace PelroNia.Rockcrash.Views.Gameplay
             /// </summary>
             private ITimelineElement GetShake()
             {
-                var element = TimelineBuilder.Create()
+                return TimelineBuilder.Create()
                     .Do(() =>
                     {
                         AudioManager.PlaySFX("Audio/SFX/Arcade-Bleep");
@@ -168,8 +168,6 @@ namespace PelroNia.Rockcrash.Views.Gameplay
                     .WithCoeff(0.05f, Lerp(10f, 0f))
                     .Add(new ElapsedTimeElement(0.6f))
                     .ToElement();
-
-                return element;
             }
 
             private Action<float> Lerp(float startAngle, float endAngle)

@@ -69,9 +69,7 @@ namespace PelroNia.Rockcrash.Views.Pause
         {
             var levelProgress = GameData.GetLevelProgress(this.levelData.WorldName, this.levelData.LevelName);
 
-            IObjectiveInfo[] objectiveInfo = this.levelData.Objectives.Select(od => new Multi.ObjectiveInfo(od.ObjectiveText, GetObjectiveState(levelProgress, od))).ToArray();
-            
-            return objectiveInfo;
+            return this.levelData.Objectives.Select(od => new Multi.ObjectiveInfo(od.ObjectiveText, GetObjectiveState(levelProgress, od))).ToArray();
         }
 
         private ObjectiveState GetObjectiveState(GameData.PersistentData.LevelProgress levelProgress, ObjectiveData od)

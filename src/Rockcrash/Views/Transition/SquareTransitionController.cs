@@ -32,8 +32,7 @@ namespace PelroNia.Rockcrash.Views.Transition
                     image.Name = $"Square ({x},{y})";
                     image.Position = new Vector2(x * 60, -y * 60);
                     image.Color = Transparent;
-                    var controller = new SquareController(image);
-                    yield return controller;
+                    yield return new SquareController(image);
                 }
             }
            

@@ -28,8 +28,7 @@ namespace PelroNia.Rockcrash.Views.Transition
                 stripImage.Name = $"Strip{i}";
                 stripImage.Position = new Vector2(i * 64, UpY);
 
-                var stripController = new StripController(stripImage);
-                yield return stripController;
+                yield return new StripController(stripImage);
             }
 
             Object.Destroy(prototype);

@@ -60,11 +60,9 @@ namespace PelroNia.Rockcrash.Views.Victory
         {
             var levelProgress = GameData.GetLevelProgress(levelData.WorldName, levelData.LevelName);
 
-            var res = levelData.Objectives
+            return levelData.Objectives
                 .Select(od => new Multi.ObjectiveInfo(od.ObjectiveText, GetObjectiveState(od)))
                 .ToArray();
-
-            return res;
 
             // Just met takes priority over already met, since Victory has already saved the new
             // objectives into progress.
