@@ -99,9 +99,12 @@ namespace Rockcrash.Tests
 
             Game.Click(Editor + "Menu/NewButton", 0.1f);
             Assert.Equal(new string('.', 16), Game.Board()[8]);
+            Game.Host.Set(Editor + "Objectives/Objective1/ObjectiveType", "CompleteLevel");
+            Game.Host.Set(Editor + "Objectives/Objective1/ObjectiveTarget", "0");
             Game.Click(Editor + "Menu/LoadButton", 0.1f);
             Game.Click($"{Editor}LoadDialog/LoadButtonBar(Clone)/{file} Button", 0.1f);
             Assert.Equal("........i.......", Game.Board()[8]);
+            Assert.Equal("20", Game.Host.Find(Editor + "Objectives/Objective1/ObjectiveTarget").GetComponent<UnityEngine.UI.InputField>().text);
             Assert.Equal("Frozen", Game.Host.Find(Editor + "Settings/LevelName").GetComponent<UnityEngine.UI.InputField>().text);
             Assert.False(Game.Shown(Editor + "LoadDialog"));
         }

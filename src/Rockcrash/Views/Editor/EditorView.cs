@@ -71,8 +71,11 @@ namespace PelroNia.Rockcrash.Views.Editor
             for (int i = 0; i < ObjectiveCount; i++)
             {
                 ObjectiveData od = ViewModel.LevelData.Objectives[i];
-                objectiveType[i].Text   = od.Type.ToString();
-                objectiveTarget[i].Text = od.Target.ToString();
+                // Both are read first: setting the type updates the objective from the target field.
+                string t = od.Type.ToString();
+                string v = od.Target.ToString();
+                objectiveType[i].Text   = t;
+                objectiveTarget[i].Text = v;
             }
         }
 
